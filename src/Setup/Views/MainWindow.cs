@@ -1,0 +1,172 @@
+using System;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Media.Effects;
+
+namespace Setup.Views
+{
+    public sealed partial class MainWindow : Window
+    {
+        public event EventHandler LoggedIn;
+
+        public MainWindow()
+        {
+            Logger.em(StringLookup.nk(1528220578), StringLookup.nk(1528220217), 21, StringLookup.nk(1528220737));
+            // The named elements only exist after InitializeComponent, so it must run before
+            // WireEvents sets callbacks on them.
+            InitializeComponent();
+            LogAppInfo();
+            WireEvents();
+            SessionStore.vx();
+            ProductDetector.ge();
+            ProductDetector.gf();
+            AppPaths.wl();
+            FileOperations.lg();
+            // Both checks are async void: the constructor does not wait for them, and each one
+            // catches its own exceptions and logs them.
+            CheckServerStatus();
+            CheckForUpdate();
+            LoginPage.wq();
+            Logger.em(StringLookup.nk(1528220765), StringLookup.nk(1528220217), 40, StringLookup.nk(1528220737));
+        }
+
+        protected HwndSource GetHwndSource()
+        {
+            return PresentationSource.FromVisual(this) as HwndSource;
+        }
+
+        /// <summary>
+        /// The window handle only exists from this point on, so the message hook and the handle
+        /// hand-off to MainPage cannot happen in the constructor.
+        /// </summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            Logger.em(StringLookup.nk(1528220792), StringLookup.nk(1528220217), 50, StringLookup.nk(1528220700));
+            base.OnSourceInitialized(e);
+            GetHwndSource().AddHook(new HwndSourceHook(WndProc));
+            MainPage.sn(GetHwndSource().Handle);
+        }
+
+        /// <summary>
+        /// The hook compares every window message with the id from MainPage.sn() and passes the
+        /// matching one to MainPage.ws. Exceptions are logged and swallowed so they cannot escape
+        /// the message loop. handled is never set, so each message still reaches default
+        /// processing.
+        /// </summary>
+        private IntPtr WndProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            try
+            {
+                if (msg == MainPage.sn())
+                {
+                    Logger.em(StringLookup.nk(1528220730), StringLookup.nk(1528220217), 62, StringLookup.nk(1528220888));
+                    MainPage.ws();
+                }
+            }
+            catch
+            {
+                Logger.ep(StringLookup.nk(1528220906), StringLookup.nk(1528220217), 68, StringLookup.nk(1528220888));
+            }
+            return IntPtr.Zero;
+        }
+
+        private void LogAppInfo()
+        {
+            Logger.em(AppInfo.Info);
+        }
+
+        private void WireEvents()
+        {
+            this.LoggedIn += new EventHandler(MainPage.sn);
+            this.LoginPage.vf.LoginCallback = new Action(OnLogin);
+            this.StatusPanel.ViewModel.LogoutCallback = new Action(OnLogout);
+            this.MainPage.sn(new EventHandler<bool>(OnSimConnectionChanged));
+        }
+
+        private async void CheckServerStatus()
+        {
+            try
+            {
+                bool connected = await ApiClient.vo();
+                this.StatusPanel.ViewModel.IsServerConnected = connected;
+                Logger.el(StringLookup.nk(1528220167) + connected, StringLookup.nk(1528220217), 111, StringLookup.nk(1528220310));
+            }
+            catch (Exception ex)
+            {
+                Logger.ep(StringLookup.nk(1528220350) + ex.Message, StringLookup.nk(1528220217), 115, StringLookup.nk(1528220310));
+                // Any failure reaching the server is shown as disconnected instead of keeping the
+                // previous state.
+                this.StatusPanel.ViewModel.IsServerConnected = false;
+            }
+        }
+
+        private async void CheckForUpdate()
+        {
+            try
+            {
+                UsageRecord record = await ApiClient.vn();
+                if (record != null)
+                {
+                    // Joins the three record.ug parts with the same separator. For example, parts
+                    // 1, 4 and 2 with a dot separator give "1.4.2".
+                    string version = $"{record.ug.uv}{StringLookup.nk(1528223229)}{record.ug.uw}{StringLookup.nk(1528223229)}{record.ug.ux}";
+                    string downloadPath = record.uo;
+                    AppPaths.nu(version);
+                    AppPaths.nv(downloadPath);
+                    // Runs after nu and nv have stored the new values, because it reads
+                    // AppPaths.nu() back.
+                    AppPaths.nt(ValidationPatterns.wd(AppPaths.nu(), AppPaths.nt()));
+                    this.StatusPanel.ViewModel.InstallerHasUpdate = AppPaths.wk();
+                    this.StatusPanel.ViewModel.InstallerDownloadPath = downloadPath;
+                    Logger.el(StringLookup.nk(1528220514) + version, StringLookup.nk(1528220217), 137, StringLookup.nk(1528220456));
+                }
+                else
+                {
+                    Logger.ep(StringLookup.nk(1528220469), StringLookup.nk(1528220217), 141, StringLookup.nk(1528220456));
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.ep(StringLookup.nk(1528220665) + ex.Message, StringLookup.nk(1528220217), 146, StringLookup.nk(1528220456));
+            }
+        }
+
+        private void OnSimConnectionChanged(object sender, bool onWorld)
+        {
+            this.StatusPanel.ViewModel.IsMSFSConnected = onWorld;
+        }
+
+        private void OnLogin()
+        {
+            // The login page is swapped for the main page before LoggedIn fires, so handlers such
+            // as MainPage.sn run with the main view already shown.
+            ShowMainPage();
+            this.StatusPanel.ViewModel.IsLoginPage = false;
+            LoggedIn?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnLogout()
+        {
+            ShowLoginPage();
+            this.MainPage.so();
+            this.StatusPanel.ViewModel.IsLoginPage = true;
+        }
+
+        private void OnLoginPageHidden(object sender, EventArgs e)
+        {
+            this.LoginPage.Visibility = Visibility.Collapsed;
+            this.LoginPage.IsEnabled = false;
+            Logger.el(StringLookup.nk(1528220993), StringLookup.nk(1528220217), 204, StringLookup.nk(1528221031));
+        }
+
+        private void OnMainPageHidden(object sender, EventArgs e)
+        {
+            this.MainPage.Visibility = Visibility.Collapsed;
+            this.MainPage.IsEnabled = false;
+            this.LoginPage.Focus();
+            this.LoginPage.UpdateLayout();
+            Logger.el(StringLookup.nk(1528220940), StringLookup.nk(1528220217), 260, StringLookup.nk(1528220961));
+        }
+    }
+}
