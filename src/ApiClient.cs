@@ -42,12 +42,10 @@ public static class ApiClient
                     return items;
                 }
 
-                // Interpolating Content puts the type name of the content object in the message,
-                // not the body text.
-                throw new Exception($"{StringLookup.GetString(1528224384)}{response.Content}");
+                throw new Exception($"{StringLookup.GetString(1528224384)}{body}");
             }
 
-            throw new Exception($"{StringLookup.GetString(1528224442)}{response.Content}");
+            throw new Exception($"{StringLookup.GetString(1528224442)}{body}");
         }
         catch (Exception ex)
         {
@@ -63,7 +61,7 @@ public static class ApiClient
         HttpResponseMessage response = await ApiClient.httpClient.GetAsync(ConfigKeys.FirstKey + ConfigKeys.SixthKey);
         if (!response.IsSuccessStatusCode)
         {
-            throw new Exception($"{StringLookup.GetString(1528224575)}{response.Content}");
+            throw new Exception($"{StringLookup.GetString(1528224575)}{await response.Content.ReadAsStringAsync()}");
         }
 
         // At this point the status is always a success, so this method returns true or throws and
@@ -145,10 +143,10 @@ public static class ApiClient
                     return items;
                 }
 
-                throw new Exception($"{StringLookup.GetString(1528224384)}{response.Content}");
+                throw new Exception($"{StringLookup.GetString(1528224384)}{body}");
             }
 
-            throw new Exception($"{StringLookup.GetString(1528224442)}{response.Content}");
+            throw new Exception($"{StringLookup.GetString(1528224442)}{body}");
         }
         catch (Exception ex)
         {
@@ -178,7 +176,7 @@ public static class ApiClient
                 throw new Exception(StringLookup.GetString(1528224516));
             }
 
-            throw new Exception($"{StringLookup.GetString(1528224442)}{response.Content}");
+            throw new Exception($"{StringLookup.GetString(1528224442)}{body}");
         }
         catch (Exception ex)
         {

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 public static class AppPaths
 {
@@ -11,5 +13,44 @@ public static class AppPaths
     private static bool _isResolved;
     private static string _selectedDirectory;
     private static string _defaultName = "";
-    private static readonly string _settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "");
+    private static readonly string _settingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.json");
+    private static string _latestVersion;
+    private static string _downloadPath;
+    private static string _targetVersion = OwnVersion();
+
+    /// <summary>
+    /// Reads the settings file into ConfigKeys and the install directory.
+    /// </summary>
+    public static void wl()
+    {
+        Dictionary<string, string> settings = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_settingsPath));
+        ConfigKeys.FirstKey = settings["FirstKey"];
+        ConfigKeys.SecondKey = settings["SecondKey"];
+        ConfigKeys.FourthKey = settings["FourthKey"];
+        ConfigKeys.FifthKey = settings["FifthKey"];
+        ConfigKeys.SixthKey = settings["SixthKey"];
+        ConfigKeys.ModeKey = settings["ModeKey"];
+        ConfigKeys.ModeFolderName = settings["ModeFolderName"];
+        _selectedDirectory = settings["InstallDirectory"];
+    }
+
+    public static string GetInstallDirectory() => _selectedDirectory;
+
+    /// <summary>The latest installer version.</summary>
+    public static void nu(string version) => _latestVersion = version;
+
+    public static string nu() => _latestVersion;
+
+    /// <summary>The latest installer's download path.</summary>
+    public static void nv(string path) => _downloadPath = path;
+
+    /// <summary>The version to be at; it starts at the program's own version.</summary>
+    public static void nt(string version) => _targetVersion = version;
+
+    public static string nt() => _targetVersion;
+
+    /// <summary>Whether the version to be at is newer than the program's own.</summary>
+    public static bool wk() => ValidationPatterns.wd(nt(), OwnVersion()) != OwnVersion();
+
+    private static string OwnVersion() => typeof(AppPaths).Assembly.GetName().Version.ToString(3);
 }

@@ -60,11 +60,65 @@ public sealed class UsageRecord
     private string _aircraftName;
     private string _country;
     private string _network;
+
+    public int Id
+    {
+        get => _id;
+        set => _id = value;
+    }
+
+    public SessionRecord ug
+    {
+        get => _session;
+        set => _session = value;
+    }
+
+    public string uo
+    {
+        get => _network;
+        set => _network = value;
+    }
+
+    public string AircraftName
+    {
+        get => _aircraftName;
+        set => _aircraftName = value;
+    }
+
+    public string Departure
+    {
+        get => _departure;
+        set => _departure = value;
+    }
+
+    public string Arrival
+    {
+        get => _arrival;
+        set => _arrival = value;
+    }
+
+    public DateTime StartTime
+    {
+        get => _startTime;
+        set => _startTime = value;
+    }
+
+    public decimal Distance
+    {
+        get => _distance;
+        set => _distance = value;
+    }
 }
 
 public sealed class Annotation
 {
     private string _text;
+
+    public string Message
+    {
+        get => _text;
+        set => _text = value;
+    }
 }
 
 /// <summary>
@@ -80,6 +134,24 @@ public sealed class SessionRecord
     private int _status;
     private string _note;
     private int _count;
+
+    public int uv
+    {
+        get => _userId;
+        set => _userId = value;
+    }
+
+    public int uw
+    {
+        get => _simId;
+        set => _simId = value;
+    }
+
+    public int ux
+    {
+        get => _status;
+        set => _status = value;
+    }
 }
 
 public sealed class LogEntry
@@ -87,4 +159,10 @@ public sealed class LogEntry
     private int _id;
     private string _message;
     private DateTime _time;
+
+    public string ProductName
+    {
+        get => _message;
+        set => _message = value;
+    }
 }

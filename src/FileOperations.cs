@@ -21,7 +21,7 @@ public static partial class FileOperations
     /// </summary>
     public static async Task<bool> IsInstalling(string moduleName)
     {
-        ProductDetector.InstalledProduct product = ProductDetector.FindProduct(moduleName);
+        ProductDetector.InstalledProduct product = ProductDetector.GetProduct(moduleName);
         if (product == null)
         {
             Logger.LogError("未检测到模块 " + moduleName + ",跳过安装", "FileOperations", 82, "I:\\Code\\EFB-Interface-Server\\client\\update.cs");
@@ -80,10 +80,9 @@ public static partial class FileOperations
         }
         if (targetKind == ConfigKeys.ModeKey)
         {
-            // Plain concatenation with no separator added, so destinationDirectory must already
-            // end in a backslash; for example "C:\\X\\" with the folder name "M" gives
-            // "C:\\X\\M\\".
-            destinationDirectory = destinationDirectory + ConfigKeys.ModeFolderName + "\\";
+            // The folder name is joined with a separator, so "C:\\X" with the folder name "M" gives
+            // "C:\\X\\M".
+            destinationDirectory = Path.Combine(destinationDirectory, ConfigKeys.ModeFolderName);
         }
         if (!IsValidPackage(sourceFile))
         {
@@ -106,5 +105,68 @@ public static partial class FileOperations
         ProductDetector.RegisterProduct(targetKind, GetPackageInfo(sourceFile), destinationDirectory);
         Logger.LogInfo("模块:" + targetKind + "，已升级至最新版本", "FileOperations", 72, "I:\\Code\\EFB-Interface-Server\\client\\FileOperations.cs");
         return true;
+    }
+
+    /// <summary>
+    /// Takes the install directory from the settings; it is used without asking when that folder
+    /// exists.
+    /// </summary>
+    public static void lg()
+    {
+        _installDirectory = AppPaths.GetInstallDirectory();
+        _useDefaultDirectory = FileSystemHelper.DirectoryExists(_installDirectory);
+    }
+
+    /// <summary>A package is a .zip file that exists.</summary>
+    public static bool IsValidPackage(string filePath)
+    {
+        return File.Exists(filePath) && string.Equals(Path.GetExtension(filePath), ".zip", StringComparison.OrdinalIgnoreCase);
+    }
+
+    public static void ExtractPackage(string sourceFile, string destinationDirectory)
+    {
+        ZipFile.ExtractToDirectory(sourceFile, destinationDirectory, true);
+    }
+
+    /// <summary>
+    /// The version in the package's manifest.json, field package_version; null when there is none.
+    /// </summary>
+    public static string GetPackageInfo(string filePath)
+    {
+        using ZipArchive archive = ZipFile.OpenRead(filePath);
+        ZipArchiveEntry manifest = null;
+        foreach (ZipArchiveEntry entry in archive.Entries)
+        {
+            if (entry.Name == "manifest.json" && (manifest == null || entry.FullName.Length < manifest.FullName.Length))
+            {
+                manifest = entry;
+            }
+        }
+
+        if (manifest == null)
+        {
+            return null;
+        }
+
+        using Stream stream = manifest.Open();
+        using JsonDocument document = JsonDocument.Parse(stream);
+        return document.RootElement.TryGetProperty("package_version", out JsonElement version) ? version.GetString() : null;
+    }
+
+    /// <summary>
+    /// Copies the core files that ship in the CoreFiles folder beside the program into the product's
+    /// folder, overwriting older ones.
+    /// </summary>
+    public static Task InstallCoreFilesAsync(string directory)
+    {
+        string coreDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CoreFiles");
+        foreach (string file in Directory.GetFiles(coreDirectory, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(directory, Path.GetRelativePath(coreDirectory, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target, true);
+        }
+
+        return Task.CompletedTask;
     }
 }

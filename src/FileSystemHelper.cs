@@ -8,6 +8,11 @@ using System.Threading.Tasks;
 /// <summary>Utility methods.</summary>
 public static class FileSystemHelper
 {
+    public static bool DirectoryExists(string path)
+    {
+        return Directory.Exists(path);
+    }
+
     /// <summary>Task to delete all files in a directory.</summary>
     public static async Task DeleteDirectory(string directoryPath, bool recursive)
     {

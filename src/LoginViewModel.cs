@@ -87,6 +87,11 @@ public sealed partial class LoginViewModel : System.ComponentModel.INotifyProper
 
     public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
+    private void OnPropertyChanged(string propertyName)
+    {
+        PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+    }
+
     /// <summary>
     /// Async void, since the command invokes it directly; every exception must therefore be caught
     /// below, or it would escape to the dispatcher.
@@ -116,8 +121,8 @@ public sealed partial class LoginViewModel : System.ComponentModel.INotifyProper
             // A buffer with capacity 49 is passed together with that capacity, so the device code
             // written into it is bounded by the buffer size.
             var helper = new StringBuilder(49);
-            DeviceInfo.GetDeviceCode(helper, helper.Capacity);
-            var loginResult = await ApiClient.Login(Email, Password, helper.ToString());
+            NativeMethods.GetMachineId(helper, helper.Capacity);
+            var loginResult = await ApiClient.PostRequestAsync(Email, Password, helper.ToString());
 
             SessionStore.Email = Email;
             // The "license-model-" prefix is stripped from the token before it is stored, so

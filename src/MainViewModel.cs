@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Windows.Input;
 
 public sealed partial class MainViewModel : INotifyPropertyChanged
@@ -123,4 +124,33 @@ public sealed partial class MainViewModel : INotifyPropertyChanged
     public ICommand LogoutCommand => _logoutCommand;
 
     public event PropertyChangedEventHandler PropertyChanged;
+
+    private void OnPropertyChanged(string propertyName)
+    {
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+    }
+
+    /// <summary>
+    /// Opens the installer's download path in the default browser.
+    /// </summary>
+    private void ExecuteUpdate(object parameter)
+    {
+        Process.Start(new ProcessStartInfo(InstallerDownloadPath) { UseShellExecute = true });
+    }
+
+    private void ExecuteFeedback(object parameter)
+    {
+        Process.Start(new ProcessStartInfo(FeedbackUrl) { UseShellExecute = true });
+    }
+
+    /// <summary>
+    /// Forgets the saved password, so the next start does not sign in by itself, then hands on to
+    /// the window.
+    /// </summary>
+    private void ExecuteLogout(object parameter)
+    {
+        SessionStore.HasTokenData = false;
+        SessionStore.Save();
+        LogoutCallback?.Invoke();
+    }
 }

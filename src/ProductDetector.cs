@@ -74,11 +74,226 @@ public static class ProductDetector
 
         private string status;
 
+        private bool hasAccess;
+
+        private string changeLogUrl;
+
+        private DateTime updateTime;
+
+        private decimal size;
+
+        /// <summary>Set when the product is installed and its core files are still to be copied.</summary>
+        private bool isPending;
+
         /// <summary>
         /// The empty constructor leaves every string null and every flag false.
         /// </summary>
         public InstalledProduct()
         {
         }
+
+        /// <summary>The product's name, which is also the name it is looked up by.</summary>
+        public string displayName
+        {
+            get => productName;
+            set => productName = value;
+        }
+
+        public int ProductId
+        {
+            get => productId;
+            set => productId = value;
+        }
+
+        public bool IsInstalled
+        {
+            get => isInstalled;
+            set => isInstalled = value;
+        }
+
+        public bool HasUpdate
+        {
+            get => hasUpdate;
+            set => hasUpdate = value;
+        }
+
+        public bool HasAccess
+        {
+            get => hasAccess;
+            set => hasAccess = value;
+        }
+
+        public string InstalledVersion
+        {
+            get => installedVersion;
+            set => installedVersion = value;
+        }
+
+        public string LatestVersion
+        {
+            get => latestVersion;
+            set => latestVersion = value;
+        }
+
+        public string DownloadUrl
+        {
+            get => downloadUrl;
+            set => downloadUrl = value;
+        }
+
+        public string ChangeLog
+        {
+            get => description;
+            set => description = value;
+        }
+
+        public string ChangeLogUrl
+        {
+            get => changeLogUrl;
+            set => changeLogUrl = value;
+        }
+
+        public DateTime UpdateTime
+        {
+            get => updateTime;
+            set => updateTime = value;
+        }
+
+        public decimal Size
+        {
+            get => size;
+            set => size = value;
+        }
+
+        public bool IsPending
+        {
+            get => isPending;
+            set => isPending = value;
+        }
+
+        public string GetDirectory() => localPath;
+
+        public void SetDirectory(string directory) => localPath = directory;
+    }
+
+    /// <summary>Finds a product by its name, or null.</summary>
+    public static InstalledProduct GetProduct(string name)
+    {
+        return installedProducts.Find(product => product.displayName == name);
+    }
+
+    /// <summary>Reads the products recorded in updatePath.</summary>
+    public static void ge()
+    {
+        installedProducts = new List<InstalledProduct>();
+        if (!File.Exists(updatePath))
+        {
+            return;
+        }
+
+        foreach (ProductInfo info in JsonSerializer.Deserialize<List<ProductInfo>>(File.ReadAllText(updatePath)))
+        {
+            InstalledProduct product = new InstalledProduct
+            {
+                displayName = info.ProductName,
+                ProductId = info.ProductID,
+                IsInstalled = info.IsProductInstalled,
+                InstalledVersion = info.ProductInstalledVersion,
+            };
+            product.SetDirectory(info.ProductLocalPath);
+            installedProducts.Add(product);
+        }
+    }
+
+    /// <summary>A recorded product is installed while its folder exists.</summary>
+    public static void Detect()
+    {
+        foreach (InstalledProduct product in installedProducts)
+        {
+            product.IsInstalled = FileSystemHelper.DirectoryExists(product.GetDirectory());
+            RefreshUpdate(product);
+        }
+    }
+
+    /// <summary>Adds or updates a product for each record from the server.</summary>
+    public static void UpdateProducts(List<UsageRecord> records)
+    {
+        foreach (UsageRecord record in records)
+        {
+            InstalledProduct product = GetProduct(record.AircraftName);
+            if (product == null)
+            {
+                product = new InstalledProduct { displayName = record.AircraftName };
+                installedProducts.Add(product);
+            }
+
+            product.ProductId = record.Id;
+            if (record.ug != null)
+            {
+                product.LatestVersion = $"{record.ug.uv}.{record.ug.uw}.{record.ug.ux}";
+            }
+
+            product.DownloadUrl = record.uo;
+            product.ChangeLog = record.Departure;
+            product.ChangeLogUrl = record.Arrival;
+            product.UpdateTime = record.StartTime;
+            product.Size = record.Distance;
+            RefreshUpdate(product);
+        }
+    }
+
+    /// <summary>
+    /// Records a product as installed at the given version and folder, with its core files pending,
+    /// and saves the record to updatePath.
+    /// </summary>
+    public static void RegisterProduct(string name, string version, string directory)
+    {
+        InstalledProduct product = GetProduct(name);
+        if (product == null)
+        {
+            product = new InstalledProduct { displayName = name };
+            installedProducts.Add(product);
+        }
+
+        product.IsInstalled = true;
+        product.InstalledVersion = version;
+        product.SetDirectory(directory);
+        product.IsPending = true;
+        RefreshUpdate(product);
+        List<ProductInfo> records = installedProducts.ConvertAll(item => new ProductInfo
+        {
+            ProductName = item.displayName,
+            ProductID = item.ProductId,
+            IsProductInstalled = item.IsInstalled,
+            ProductInstalledVersion = item.InstalledVersion,
+            ProductLocalPath = item.GetDirectory(),
+        });
+        File.WriteAllText(updatePath, JsonSerializer.Serialize(records));
+        updateTrigger?.Invoke(name);
+    }
+
+    public static void ClearPending(string name)
+    {
+        InstalledProduct product = GetProduct(name);
+        if (product != null)
+        {
+            product.IsPending = false;
+        }
+    }
+
+    public static void SubscribeProductChanged(Action<string> trigger)
+    {
+        updateTrigger = trigger;
+    }
+
+    public static void Stop()
+    {
+        updateTrigger = null;
+    }
+
+    /// <summary>An installed product has an update when its version differs from the latest.</summary>
+    private static void RefreshUpdate(InstalledProduct product)
+    {
+        product.HasUpdate = product.IsInstalled && product.LatestVersion != null && product.InstalledVersion != product.LatestVersion;
     }
 }

@@ -20,7 +20,7 @@ public static partial class SessionStore
     /// </summary>
     private static int _selectedServerId;
     private static bool _hasTokenData;
-    private static readonly string _storePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "");
+    private static readonly string _storePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "session.json");
 
     public static string Email
     {
@@ -56,5 +56,71 @@ public static partial class SessionStore
     {
         get => _hasTokenData;
         set => _hasTokenData = value;
+    }
+
+    /// <summary>
+    /// The six values as they are written to and read from _storePath.
+    /// </summary>
+    private sealed class StoredSession
+    {
+        public string Email { get; set; }
+
+        public string TokenString { get; set; }
+
+        public bool IsLoginToken { get; set; }
+
+        public string TokenData { get; set; }
+
+        public int SelectedServerId { get; set; }
+
+        public bool HasTokenData { get; set; }
+    }
+
+    /// <summary>Writes the session to _storePath.</summary>
+    public static void Save()
+    {
+        StoredSession session = new StoredSession
+        {
+            Email = _email,
+            TokenString = _tokenString,
+            IsLoginToken = _isLoginToken,
+            TokenData = _tokenData,
+            SelectedServerId = _selectedServerId,
+            HasTokenData = _hasTokenData,
+        };
+        File.WriteAllText(_storePath, JsonSerializer.Serialize(session));
+    }
+
+    /// <summary>Reads the saved session back, when there is one.</summary>
+    public static void vx()
+    {
+        if (!File.Exists(_storePath))
+        {
+            return;
+        }
+
+        StoredSession session = JsonSerializer.Deserialize<StoredSession>(File.ReadAllText(_storePath));
+        _email = session.Email;
+        _tokenString = session.TokenString;
+        _isLoginToken = session.IsLoginToken;
+        _tokenData = session.TokenData;
+        _selectedServerId = session.SelectedServerId;
+        _hasTokenData = session.HasTokenData;
+    }
+
+    /// <summary>A saved password and e-mail are there.</summary>
+    public static bool IsAutoLoginEnabled()
+    {
+        return _hasTokenData && !string.IsNullOrEmpty(_tokenData) && !string.IsNullOrEmpty(_email);
+    }
+
+    public static string GetSavedPassword()
+    {
+        return _tokenData;
+    }
+
+    public static string GetToken()
+    {
+        return _tokenString;
     }
 }

@@ -52,4 +52,187 @@ public sealed partial class SimConnectClient
         // starts it.
         this.timer.Tick += this.OnTimerTick;
     }
+
+    /// <summary>
+    /// The user window message SimConnect posts to the window when messages are waiting (WM_USER + 2).
+    /// </summary>
+    private const int WM_USER_SIMCONNECT = 0x0402;
+
+    /// <summary>
+    /// Raised with true when the simulator connection opens, and with false when it is lost or closed.
+    /// </summary>
+    public event EventHandler<bool> HasAccessChanged
+    {
+        add => this.connectionStateChanged += value;
+        remove => this.connectionStateChanged -= value;
+    }
+
+    /// <summary>
+    /// Asks for a connection: tries to open one now, and starts the timer that retries while none is
+    /// open.
+    /// </summary>
+    public void Connect()
+    {
+        Logger.Debug("SimConnect connection requested");
+        this.connectionRequested = true;
+        this.OpenConnection();
+        this.timer.Interval = TimeSpan.FromSeconds(5);
+        this.timer.Start();
+    }
+
+    /// <summary>
+    /// Drops the connection request, stops the retry timer and closes any open connection.
+    /// </summary>
+    public void Disconnect()
+    {
+        Logger.Debug("SimConnect disconnect requested");
+        this.connectionRequested = false;
+        this.timer.Stop();
+        this.CloseConnection();
+    }
+
+    /// <summary>
+    /// Stores the window handle SimConnect posts its messages to; it is used by the next open.
+    /// </summary>
+    public void SetWindowHandle(IntPtr handle)
+    {
+        this.handle = handle;
+    }
+
+    /// <summary>
+    /// The window message id that tells the window SimConnect messages are waiting.
+    /// </summary>
+    public int GetStatus()
+    {
+        return WM_USER_SIMCONNECT;
+    }
+
+    /// <summary>
+    /// Receives the waiting SimConnect messages; a COMException means the connection is lost.
+    /// </summary>
+    public void Reset()
+    {
+        try
+        {
+            this.simConnect?.ReceiveMessage();
+        }
+        catch (System.Runtime.InteropServices.COMException ex)
+        {
+            Logger.Warning("SimConnect connection lost: " + ex.Message);
+            this.CloseConnection();
+        }
+    }
+
+    /// <summary>
+    /// Stores the user's access state and, when connected, sends it to the aircraft.
+    /// </summary>
+    public void CheckAccess(bool hasAccess)
+    {
+        this.connectionSettings = hasAccess
+            ? ConnectionSettings.IXTEDEX_C919X_USER_REGISTRATION_STATUS_OPTION_SUCCESS
+            : ConnectionSettings.IXTEDEX_C919X_USER_REGISTRATION_STATUS_OPTION_NOT_READY;
+        Logger.Debug("Access state set: " + this.connectionSettings);
+        this.SendAccessStatus();
+    }
+
+    /// <summary>
+    /// Retries the open while a connection is requested and none is open.
+    /// </summary>
+    private void OnTimerTick(object sender, EventArgs e)
+    {
+        if (this.connectionRequested && this.simConnect == null)
+        {
+            this.OpenConnection();
+        }
+    }
+
+    /// <summary>
+    /// Opens the SimConnect connection; on failure simConnect stays null and the timer retries.
+    /// </summary>
+    private void OpenConnection()
+    {
+        if (this.simConnect != null)
+        {
+            return;
+        }
+
+        try
+        {
+            // The handler subscriptions are made before any message can be received.
+            this.simConnect = new Microsoft.FlightSimulator.SimConnect.SimConnect("Setup", this.handle, (uint)WM_USER_SIMCONNECT, null, 0);
+            this.simConnect.OnRecvOpen += new Microsoft.FlightSimulator.SimConnect.SimConnect.RecvOpenEventHandler(this.OnRecvOpen);
+            this.simConnect.OnRecvQuit += new Microsoft.FlightSimulator.SimConnect.SimConnect.RecvQuitEventHandler(this.OnRecvQuit);
+            Logger.Info("SimConnect opened");
+        }
+        catch (System.Runtime.InteropServices.COMException ex)
+        {
+            Logger.Debug("SimConnect not available: " + ex.Message);
+            this.simConnect = null;
+        }
+    }
+
+    /// <summary>
+    /// Maps and defines the client-data areas, then reports the connection and sends the stored
+    /// access state.
+    /// </summary>
+    private void OnRecvOpen(Microsoft.FlightSimulator.SimConnect.SimConnect sender, SIMCONNECT_RECV_OPEN data)
+    {
+        Logger.Info("Connected to the simulator");
+        sender.MapClientDataNameToID(this.firstEventName, DataId.IXTEDEX_C919X_USER_REGISTRATION_DATA_ID);
+        sender.MapClientDataNameToID(this.secondEventName, DataId.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_ID);
+        sender.AddToClientDataDefinition(DataDefinition.IXTEDEX_C919X_USER_REGISTRATION_DATA_DEFINITION, 0, (uint)System.Runtime.InteropServices.Marshal.SizeOf<SimDataDefinition>(), 0, 0);
+        sender.AddToClientDataDefinition(DataDefinition.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_DEFINITION, 0, (uint)System.Runtime.InteropServices.Marshal.SizeOf<PackedHeader>(), 0, 0);
+        this.connectionStateChanged?.Invoke(this, true);
+        this.SendAccessStatus();
+    }
+
+    /// <summary>
+    /// The simulator has quit: closes the connection; the timer reopens it while one is requested.
+    /// </summary>
+    private void OnRecvQuit(Microsoft.FlightSimulator.SimConnect.SimConnect sender, SIMCONNECT_RECV data)
+    {
+        Logger.Info("The simulator has quit");
+        this.CloseConnection();
+    }
+
+    /// <summary>
+    /// Sends the stored access state to the aircraft's status client-data area, when connected.
+    /// </summary>
+    private void SendAccessStatus()
+    {
+        if (this.simConnect == null)
+        {
+            return;
+        }
+
+        try
+        {
+            this.simConnect.SetClientData(
+                DataId.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_ID,
+                DataDefinition.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_DEFINITION,
+                SIMCONNECT_CLIENT_DATA_SET_FLAG.DEFAULT,
+                0,
+                new PackedHeader { Value = (int)this.connectionSettings });
+            Logger.Debug("Access state sent: " + this.connectionSettings);
+        }
+        catch (System.Runtime.InteropServices.COMException ex)
+        {
+            Logger.Warning("Sending the access state failed: " + ex.Message);
+            this.CloseConnection();
+        }
+    }
+
+    /// <summary>
+    /// Disposes the connection, if open, and reports it closed.
+    /// </summary>
+    private void CloseConnection()
+    {
+        if (this.simConnect != null)
+        {
+            this.simConnect.Dispose();
+            this.simConnect = null;
+        }
+
+        this.connectionStateChanged?.Invoke(this, false);
+    }
 }

@@ -92,7 +92,7 @@ namespace Setup.Views
         {
             try
             {
-                List<UsageRecord>? products = await ApiClient.GetProductsAsync();
+                List<UsageRecord>? products = await ApiClient.FetchItemsAsync();
                 if (products != null)
                 {
                     ProductDetector.UpdateProducts(products);
@@ -111,14 +111,14 @@ namespace Setup.Views
 
         /// <summary>
         /// Access is only ever set to true here. An activation whose product name is not found is
-        /// skipped, and only HttpRequestException is caught.
+        /// skipped, and failures are logged as in LoadProductData.
         /// </summary>
         private async Task LoadActivations()
         {
             Logger.Info("Loading activations");
             try
             {
-                List<LogEntry>? activations = await ApiClient.GetActivationsAsync(SessionStore.GetToken());
+                List<LogEntry>? activations = await ApiClient.FetchAuthorizedItemsAsync(SessionStore.GetToken());
                 if (activations != null)
                 {
                     foreach (var activation in activations)
@@ -133,7 +133,7 @@ namespace Setup.Views
                 }
                 Logger.Info("Activations loaded");
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex)
             {
                 Logger.Warning("Failed to load activations: " + ex.Message);
             }

@@ -20,14 +20,14 @@ namespace Setup.Views
             WireEvents();
             SessionStore.vx();
             ProductDetector.ge();
-            ProductDetector.gf();
+            ProductDetector.Detect();
             AppPaths.wl();
             FileOperations.lg();
             // Both checks are async void: the constructor does not wait for them, and each one
             // catches its own exceptions and logs them.
             CheckServerStatus();
             CheckForUpdate();
-            LoginPage.wq();
+            LoginPage.LoginAsync();
             Logger.em(StringLookup.nk(1528220765), StringLookup.nk(1528220217), 40, StringLookup.nk(1528220737));
         }
 
@@ -45,12 +45,12 @@ namespace Setup.Views
             Logger.em(StringLookup.nk(1528220792), StringLookup.nk(1528220217), 50, StringLookup.nk(1528220700));
             base.OnSourceInitialized(e);
             GetHwndSource().AddHook(new HwndSourceHook(WndProc));
-            MainPage.sn(GetHwndSource().Handle);
+            MainPage.SetProductHandle(GetHwndSource().Handle);
         }
 
         /// <summary>
-        /// The hook compares every window message with the id from MainPage.sn() and passes the
-        /// matching one to MainPage.ws. Exceptions are logged and swallowed so they cannot escape
+        /// The hook compares every window message with the id from MainPage.GetStatus() and passes the
+        /// matching one to MainPage.Reset. Exceptions are logged and swallowed so they cannot escape
         /// the message loop. handled is never set, so each message still reaches default
         /// processing.
         /// </summary>
@@ -58,10 +58,10 @@ namespace Setup.Views
         {
             try
             {
-                if (msg == MainPage.sn())
+                if (msg == MainPage.GetStatus())
                 {
                     Logger.em(StringLookup.nk(1528220730), StringLookup.nk(1528220217), 62, StringLookup.nk(1528220888));
-                    MainPage.ws();
+                    MainPage.Reset();
                 }
             }
             catch
@@ -78,17 +78,17 @@ namespace Setup.Views
 
         private void WireEvents()
         {
-            this.LoggedIn += new EventHandler(MainPage.sn);
-            this.LoginPage.vf.LoginCallback = new Action(OnLogin);
+            this.LoggedIn += new EventHandler(MainPage.OnLoaded);
+            this.LoginPage.ViewModel.LoginCallback = new Action(OnLogin);
             this.StatusPanel.ViewModel.LogoutCallback = new Action(OnLogout);
-            this.MainPage.sn(new EventHandler<bool>(OnSimConnectionChanged));
+            this.MainPage.AddStatusChangedHandler(new EventHandler<bool>(OnSimConnectionChanged));
         }
 
         private async void CheckServerStatus()
         {
             try
             {
-                bool connected = await ApiClient.vo();
+                bool connected = await ApiClient.CheckStatusAsync();
                 this.StatusPanel.ViewModel.IsServerConnected = connected;
                 Logger.el(StringLookup.nk(1528220167) + connected, StringLookup.nk(1528220217), 111, StringLookup.nk(1528220310));
             }
@@ -105,7 +105,7 @@ namespace Setup.Views
         {
             try
             {
-                UsageRecord record = await ApiClient.vn();
+                UsageRecord record = await ApiClient.FetchItemAsync();
                 if (record != null)
                 {
                     // Joins the three record.ug parts with the same separator. For example, parts
@@ -140,7 +140,7 @@ namespace Setup.Views
         private void OnLogin()
         {
             // The login page is swapped for the main page before LoggedIn fires, so handlers such
-            // as MainPage.sn run with the main view already shown.
+            // as MainPage.OnLoaded run with the main view already shown.
             ShowMainPage();
             this.StatusPanel.ViewModel.IsLoginPage = false;
             LoggedIn?.Invoke(this, EventArgs.Empty);
@@ -149,8 +149,24 @@ namespace Setup.Views
         private void OnLogout()
         {
             ShowLoginPage();
-            this.MainPage.so();
+            this.MainPage.Shutdown();
             this.StatusPanel.ViewModel.IsLoginPage = true;
+        }
+
+        /// <summary>Shows the main page and hides the login page.</summary>
+        private void ShowMainPage()
+        {
+            this.MainPage.Visibility = Visibility.Visible;
+            this.MainPage.IsEnabled = true;
+            OnLoginPageHidden(this, EventArgs.Empty);
+        }
+
+        /// <summary>Shows the login page and hides the main page.</summary>
+        private void ShowLoginPage()
+        {
+            this.LoginPage.Visibility = Visibility.Visible;
+            this.LoginPage.IsEnabled = true;
+            OnMainPageHidden(this, EventArgs.Empty);
         }
 
         private void OnLoginPageHidden(object sender, EventArgs e)

@@ -177,7 +177,7 @@ namespace Setup.Views
                 // On success only RefreshView restores the button, and its result depends on the
                 // properties. If they did not change, UpdateComponentButtons sets the same text
                 // and enabled state again.
-                if (await FileOperations.lg(ProductName, fileName))
+                if (await FileOperations.InstallUpdate(fileName, ProductName))
                 {
                     Logger.el(StringLookup.nk(1528219387), StringLookup.nk(1528219110), 169, StringLookup.nk(1528219357));
                     RefreshView();
@@ -206,7 +206,7 @@ namespace Setup.Views
             CheckAccessButton.Content = StringLookup.nk(1528219460);
             CheckAccessButton.IsEnabled = false;
 
-            if (await FileOperations.lg(ProductName))
+            if (await FileOperations.IsInstalling(ProductName))
             {
                 Logger.el(StringLookup.nk(1528219502), StringLookup.nk(1528219110), 198, StringLookup.nk(1528219406));
                 RefreshView();

@@ -1,0 +1,2 @@
+// Stand-in for the maker's HTTP server, which cannot be had.
+StandInServer.Build(args).Run();
