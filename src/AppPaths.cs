@@ -50,7 +50,11 @@ public static class AppPaths
     public static string nt() => _targetVersion;
 
     /// <summary>Whether the version to be at is newer than the program's own.</summary>
-    public static bool wk() => ValidationPatterns.wd(nt(), OwnVersion()) != OwnVersion();
+    public static bool wk()
+    {
+        string own = OwnVersion();
+        return ValidationPatterns.wd(nt(), own) != own;
+    }
 
     private static string OwnVersion() => typeof(AppPaths).Assembly.GetName().Version.ToString(3);
 }

@@ -220,13 +220,7 @@ public static class ProductDetector
     {
         foreach (UsageRecord record in records)
         {
-            InstalledProduct product = GetProduct(record.AircraftName);
-            if (product == null)
-            {
-                product = new InstalledProduct { displayName = record.AircraftName };
-                installedProducts.Add(product);
-            }
-
+            InstalledProduct product = GetOrAddProduct(record.AircraftName);
             product.ProductId = record.Id;
             if (record.ug != null)
             {
@@ -248,13 +242,7 @@ public static class ProductDetector
     /// </summary>
     public static void RegisterProduct(string name, string version, string directory)
     {
-        InstalledProduct product = GetProduct(name);
-        if (product == null)
-        {
-            product = new InstalledProduct { displayName = name };
-            installedProducts.Add(product);
-        }
-
+        InstalledProduct product = GetOrAddProduct(name);
         product.IsInstalled = true;
         product.InstalledVersion = version;
         product.SetDirectory(directory);
@@ -289,6 +277,18 @@ public static class ProductDetector
     public static void Stop()
     {
         updateTrigger = null;
+    }
+
+    private static InstalledProduct GetOrAddProduct(string name)
+    {
+        InstalledProduct product = GetProduct(name);
+        if (product == null)
+        {
+            product = new InstalledProduct { displayName = name };
+            installedProducts.Add(product);
+        }
+
+        return product;
     }
 
     /// <summary>An installed product has an update when its version differs from the latest.</summary>

@@ -136,11 +136,11 @@ public sealed partial class SimConnectClient
     }
 
     /// <summary>
-    /// Retries the open while a connection is requested and none is open.
+    /// Retries the open while a connection is requested; OpenConnection does nothing while one is open.
     /// </summary>
     private void OnTimerTick(object sender, EventArgs e)
     {
-        if (this.connectionRequested && this.simConnect == null)
+        if (this.connectionRequested)
         {
             this.OpenConnection();
         }
