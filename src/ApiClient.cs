@@ -109,8 +109,16 @@ public static class ApiClient
         }
 
         // Handle error message.
-        Annotation annotation = JsonSerializer.Deserialize<Annotation>(body);
-        // A body that is not valid JSON throws JsonException here, so the server's error is lost.
+        Annotation annotation = null;
+        try
+        {
+            annotation = JsonSerializer.Deserialize<Annotation>(body);
+        }
+        catch (JsonException)
+        {
+            // A body that is not JSON carries no message: the fallback below is used.
+        }
+
         string errorMessage = annotation?.Message ?? StringLookup.GetString(1528224861);
         // Covers the case where the lookup itself returns null, so the thrown message is never
         // null.

@@ -33,9 +33,9 @@ public static class FileSystemHelper
                 // Delete all sub directories.
                 foreach (string subDirectory in Directory.GetDirectories(directoryPath))
                 {
-                    // The nested call is not awaited, so each subdirectory is handled within this
-                    // call before the parent is deleted.
-                    DeleteDirectory(subDirectory, recursive);
+                    // The nested call is awaited, so a failure other than IOException in a
+                    // subdirectory reaches the caller too.
+                    await DeleteDirectory(subDirectory, recursive);
                 }
 
                 // With recursive false, files are removed from the whole tree but every directory

@@ -24,7 +24,11 @@ public sealed class RelayCommand : ICommand
     }
 
     /// <summary>Occurs when CanExecute has changed.</summary>
-    public event EventHandler CanExecuteChanged;
+    public event EventHandler CanExecuteChanged
+    {
+        add { CommandManager.RequerySuggested += value; }
+        remove { CommandManager.RequerySuggested -= value; }
+    }
 
     /// <summary>Determines whether this instance can execute.</summary>
     public bool CanExecute(object parameter)
