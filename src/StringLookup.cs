@@ -8,9 +8,4 @@ public static class StringLookup
     {
         return key.ToString();
     }
-
-    public static string nk(int key)
-    {
-        return GetString(key);
-    }
 }

@@ -17,10 +17,10 @@ namespace Setup.Views
             if (value is bool)
             {
                 bool boolValue = (bool)value;
-                string status = boolValue ? StringLookup.nk(1528221175) : StringLookup.nk(1528221153);
+                string status = boolValue ? StringLookup.GetString(1528221175) : StringLookup.GetString(1528221153);
                 // The result is a fixed prefix followed by one of two status words, picked by the
                 // bool.
-                return StringLookup.nk(1528221083) + status;
+                return StringLookup.GetString(1528221083) + status;
             }
             return System.Windows.DependencyProperty.UnsetValue;
         }

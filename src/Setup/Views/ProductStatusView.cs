@@ -14,23 +14,23 @@ namespace Setup.Views
         /// Every dependency property shares OnPropertyChanged, so setting any one of them redraws
         /// the whole view through RefreshView.
         /// </summary>
-        public static readonly DependencyProperty ProductNameProperty = DependencyProperty.Register(StringLookup.nk(1528219591), typeof(string), typeof(ProductStatusView), new PropertyMetadata(StringLookup.nk(1528224914), OnPropertyChanged));
+        public static readonly DependencyProperty ProductNameProperty = DependencyProperty.Register(StringLookup.GetString(1528219591), typeof(string), typeof(ProductStatusView), new PropertyMetadata(StringLookup.GetString(1528224914), OnPropertyChanged));
 
-        public static readonly DependencyProperty IsProductInstalledProperty = DependencyProperty.Register(StringLookup.nk(1528219605), typeof(bool),
+        public static readonly DependencyProperty IsProductInstalledProperty = DependencyProperty.Register(StringLookup.GetString(1528219605), typeof(bool),
             typeof(ProductStatusView), new PropertyMetadata(false, OnPropertyChanged));
 
-        public static readonly DependencyProperty HasAccessProperty = DependencyProperty.Register(StringLookup.nk(1528219644), typeof(bool),
+        public static readonly DependencyProperty HasAccessProperty = DependencyProperty.Register(StringLookup.GetString(1528219644), typeof(bool),
             typeof(ProductStatusView), new PropertyMetadata(false, OnPropertyChanged));
 
-        public static readonly DependencyProperty ProductInstalledVersionProperty = DependencyProperty.Register(StringLookup.nk(1528219532), typeof(string), typeof(ProductStatusView), new PropertyMetadata(string.Empty, OnPropertyChanged));
+        public static readonly DependencyProperty ProductInstalledVersionProperty = DependencyProperty.Register(StringLookup.GetString(1528219532), typeof(string), typeof(ProductStatusView), new PropertyMetadata(string.Empty, OnPropertyChanged));
 
-        public static readonly DependencyProperty ProductChangeLogProperty = DependencyProperty.Register(StringLookup.nk(1528219566), typeof(string), typeof(ProductStatusView),
+        public static readonly DependencyProperty ProductChangeLogProperty = DependencyProperty.Register(StringLookup.GetString(1528219566), typeof(string), typeof(ProductStatusView),
             new PropertyMetadata(string.Empty, OnPropertyChanged));
 
-        public static readonly DependencyProperty LogTitleProperty = DependencyProperty.Register(StringLookup.nk(1528219575), typeof(string), typeof(ProductStatusView),
+        public static readonly DependencyProperty LogTitleProperty = DependencyProperty.Register(StringLookup.GetString(1528219575), typeof(string), typeof(ProductStatusView),
             new PropertyMetadata(string.Empty, OnPropertyChanged));
 
-        public static readonly DependencyProperty HasUpdateProperty = DependencyProperty.Register(StringLookup.nk(1528232000), typeof(bool), typeof(ProductStatusView),
+        public static readonly DependencyProperty HasUpdateProperty = DependencyProperty.Register(StringLookup.GetString(1528232000), typeof(bool), typeof(ProductStatusView),
             new PropertyMetadata(false, OnPropertyChanged));
 
         public string ProductName { get => (string)GetValue(ProductNameProperty); set => SetValue(ProductNameProperty, value); }
@@ -73,7 +73,7 @@ namespace Setup.Views
         /// </summary>
         public void RefreshView()
         {
-            Logger.em(StringLookup.nk(1528232016), StringLookup.nk(1528219110), 76, StringLookup.nk(1528231944));
+            Logger.em(StringLookup.GetString(1528232016), StringLookup.GetString(1528219110), 76, StringLookup.GetString(1528231944));
             this.ProductNameText.Text = ProductName;
 
             // The stored version is shown only while the product is installed; otherwise a fixed
@@ -84,7 +84,7 @@ namespace Setup.Views
             }
             else
             {
-                this.InstalledVersionText.Text = StringLookup.nk(1528231961);
+                this.InstalledVersionText.Text = StringLookup.GetString(1528231961);
             }
 
             this.ChangeLogText.Text = ProductChangeLog;
@@ -108,29 +108,29 @@ namespace Setup.Views
         {
             if (IsProductInstalled == false && HasAccess == false)
             {
-                StyleButton(OpenLinkButton, StringLookup.nk(1528231981), StringLookup.nk(1528231997), false);
-                StyleButton(SelectFileButton, StringLookup.nk(1528219298), StringLookup.nk(1528231997), false);
-                StyleButton(CheckAccessButton, StringLookup.nk(1528219447), StringLookup.nk(1528231997), false);
+                StyleButton(OpenLinkButton, StringLookup.GetString(1528231981), StringLookup.GetString(1528231997), false);
+                StyleButton(SelectFileButton, StringLookup.GetString(1528219298), StringLookup.GetString(1528231997), false);
+                StyleButton(CheckAccessButton, StringLookup.GetString(1528219447), StringLookup.GetString(1528231997), false);
             }
             else if (IsProductInstalled == false && HasAccess == true)
             {
-                StyleButton(OpenLinkButton, StringLookup.nk(1528232143), StringLookup.nk(1528232152), true);
-                StyleButton(SelectFileButton, StringLookup.nk(1528219298), StringLookup.nk(1528232170), true);
-                StyleButton(CheckAccessButton, StringLookup.nk(1528219447), StringLookup.nk(1528231997), false);
+                StyleButton(OpenLinkButton, StringLookup.GetString(1528232143), StringLookup.GetString(1528232152), true);
+                StyleButton(SelectFileButton, StringLookup.GetString(1528219298), StringLookup.GetString(1528232170), true);
+                StyleButton(CheckAccessButton, StringLookup.GetString(1528219447), StringLookup.GetString(1528231997), false);
             }
             else if (IsProductInstalled == true && HasUpdate == false)
             {
                 // Installed and current: download and file selection are disabled, and only the
                 // access check stays enabled.
-                StyleButton(OpenLinkButton, StringLookup.nk(1528232164), StringLookup.nk(1528231997), false);
-                StyleButton(SelectFileButton, StringLookup.nk(1528219298), StringLookup.nk(1528231997), false);
-                StyleButton(CheckAccessButton, StringLookup.nk(1528219447), StringLookup.nk(1528232183), true);
+                StyleButton(OpenLinkButton, StringLookup.GetString(1528232164), StringLookup.GetString(1528231997), false);
+                StyleButton(SelectFileButton, StringLookup.GetString(1528219298), StringLookup.GetString(1528231997), false);
+                StyleButton(CheckAccessButton, StringLookup.GetString(1528219447), StringLookup.GetString(1528232183), true);
             }
             else if (IsProductInstalled == true && HasUpdate == true)
             {
-                StyleButton(OpenLinkButton, StringLookup.nk(1528232164), StringLookup.nk(1528232152), true);
-                StyleButton(SelectFileButton, StringLookup.nk(1528232065), StringLookup.nk(1528232170), true);
-                StyleButton(CheckAccessButton, StringLookup.nk(1528219447), StringLookup.nk(1528232183), true);
+                StyleButton(OpenLinkButton, StringLookup.GetString(1528232164), StringLookup.GetString(1528232152), true);
+                StyleButton(SelectFileButton, StringLookup.GetString(1528232065), StringLookup.GetString(1528232170), true);
+                StyleButton(CheckAccessButton, StringLookup.GetString(1528219447), StringLookup.GetString(1528232183), true);
             }
         }
 
@@ -152,19 +152,19 @@ namespace Setup.Views
             // started as an executable. GetDownloadUrl returns whatever SetDownloadUrl last
             // stored, and that may still be unset.
             Process.Start(new ProcessStartInfo(GetDownloadUrl()) { UseShellExecute = true });
-            Logger.el(StringLookup.nk(1528218943), StringLookup.nk(1528219110), 142, StringLookup.nk(1528219243));
+            Logger.el(StringLookup.GetString(1528218943), StringLookup.GetString(1528219110), 142, StringLookup.GetString(1528219243));
         }
 
         private async void SelectFileButton_Click(object sender, RoutedEventArgs e)
         {
             // The button is disabled while the dialog and the install run, so a second click
             // cannot start a parallel install.
-            SelectFileButton.Content = StringLookup.nk(1528219249);
+            SelectFileButton.Content = StringLookup.GetString(1528219249);
             SelectFileButton.IsEnabled = false;
 
             OpenFileDialog dialog = new OpenFileDialog
             {
-                Filter = StringLookup.nk(1528219141),
+                Filter = StringLookup.GetString(1528219141),
                 FilterIndex = 1,
                 Multiselect = false
             };
@@ -172,27 +172,27 @@ namespace Setup.Views
             if (dialog.ShowDialog().GetValueOrDefault())
             {
                 string fileName = dialog.FileName;
-                Logger.el(StringLookup.nk(1528219339) + fileName, StringLookup.nk(1528219110), 161, StringLookup.nk(1528219357));
+                Logger.el(StringLookup.GetString(1528219339) + fileName, StringLookup.GetString(1528219110), 161, StringLookup.GetString(1528219357));
 
                 // On success only RefreshView restores the button, and its result depends on the
                 // properties. If they did not change, UpdateComponentButtons sets the same text
                 // and enabled state again.
                 if (await FileOperations.InstallUpdate(fileName, ProductName))
                 {
-                    Logger.el(StringLookup.nk(1528219387), StringLookup.nk(1528219110), 169, StringLookup.nk(1528219357));
+                    Logger.el(StringLookup.GetString(1528219387), StringLookup.GetString(1528219110), 169, StringLookup.GetString(1528219357));
                     RefreshView();
                 }
                 else
                 {
-                    Logger.ep(StringLookup.nk(1528219269), StringLookup.nk(1528219110), 174, StringLookup.nk(1528219357));
-                    SelectFileButton.Content = StringLookup.nk(1528219298);
+                    Logger.ep(StringLookup.GetString(1528219269), StringLookup.GetString(1528219110), 174, StringLookup.GetString(1528219357));
+                    SelectFileButton.Content = StringLookup.GetString(1528219298);
                     SelectFileButton.IsEnabled = true;
                 }
             }
             else
             {
-                Logger.el(StringLookup.nk(1528219324), StringLookup.nk(1528219110), 181, StringLookup.nk(1528219357));
-                SelectFileButton.Content = StringLookup.nk(1528219298);
+                Logger.el(StringLookup.GetString(1528219324), StringLookup.GetString(1528219110), 181, StringLookup.GetString(1528219357));
+                SelectFileButton.Content = StringLookup.GetString(1528219298);
                 SelectFileButton.IsEnabled = true;
             }
         }
@@ -203,18 +203,18 @@ namespace Setup.Views
         /// </summary>
         private async void CheckAccessButton_Click(object sender, RoutedEventArgs e)
         {
-            CheckAccessButton.Content = StringLookup.nk(1528219460);
+            CheckAccessButton.Content = StringLookup.GetString(1528219460);
             CheckAccessButton.IsEnabled = false;
 
             if (await FileOperations.IsInstalling(ProductName))
             {
-                Logger.el(StringLookup.nk(1528219502), StringLookup.nk(1528219110), 198, StringLookup.nk(1528219406));
+                Logger.el(StringLookup.GetString(1528219502), StringLookup.GetString(1528219110), 198, StringLookup.GetString(1528219406));
                 RefreshView();
             }
             else
             {
-                Logger.ep(StringLookup.nk(1528219412), StringLookup.nk(1528219110), 203, StringLookup.nk(1528219406));
-                CheckAccessButton.Content = StringLookup.nk(1528219447);
+                Logger.ep(StringLookup.GetString(1528219412), StringLookup.GetString(1528219110), 203, StringLookup.GetString(1528219406));
+                CheckAccessButton.Content = StringLookup.GetString(1528219447);
                 CheckAccessButton.IsEnabled = true;
             }
         }
