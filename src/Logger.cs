@@ -30,7 +30,7 @@ public static class Logger
     /// <summary>Starts the log with the program's name and version.</summary>
     public static void Initialize()
     {
-        em(AppInfo.Info);
+        LogVersion(AppInfo.Info);
     }
 
     public static void Debug(string message, [CallerMemberName] string memberName = "", [CallerLineNumber] int lineNumber = 0, [CallerFilePath] string filePath = "") => Write(AppInfo.Debug, message, memberName, lineNumber, filePath);
@@ -45,20 +45,11 @@ public static class Logger
 
     public static void LogError(string message, [CallerMemberName] string memberName = "", [CallerLineNumber] int lineNumber = 0, [CallerFilePath] string filePath = "") => Write(AppInfo.Error, message, memberName, lineNumber, filePath);
 
-    /// <summary>Debug level.</summary>
-    public static void em(string message, [CallerMemberName] string memberName = "", [CallerLineNumber] int lineNumber = 0, [CallerFilePath] string filePath = "") => Write(AppInfo.Debug, message, memberName, lineNumber, filePath);
-
-    /// <summary>Info level.</summary>
-    public static void el(string message, [CallerMemberName] string memberName = "", [CallerLineNumber] int lineNumber = 0, [CallerFilePath] string filePath = "") => Write(AppInfo.Info, message, memberName, lineNumber, filePath);
-
-    /// <summary>Error level.</summary>
-    public static void ep(string message, [CallerMemberName] string memberName = "", [CallerLineNumber] int lineNumber = 0, [CallerFilePath] string filePath = "") => Write(AppInfo.Error, message, memberName, lineNumber, filePath);
-
     /// <summary>Writes the program's name and version at the given level.</summary>
-    public static void em(AppInfo level)
+    public static void LogVersion(AppInfo level)
     {
         System.Reflection.AssemblyName name = typeof(Logger).Assembly.GetName();
-        Write(level, name.Name + " " + name.Version, nameof(em), 0, string.Empty);
+        Write(level, name.Name + " " + name.Version, nameof(LogVersion), 0, string.Empty);
     }
 
     /// <summary>Logs the error and shows it in a message box.</summary>

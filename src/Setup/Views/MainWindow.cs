@@ -12,7 +12,7 @@ namespace Setup.Views
 
         public MainWindow()
         {
-            Logger.em(StringLookup.GetString(1528220578), StringLookup.GetString(1528220217), 21, StringLookup.GetString(1528220737));
+            Logger.Debug(StringLookup.GetString(1528220578), StringLookup.GetString(1528220217), 21, StringLookup.GetString(1528220737));
             // The named elements only exist after InitializeComponent, so it must run before
             // WireEvents sets callbacks on them.
             InitializeComponent();
@@ -28,7 +28,7 @@ namespace Setup.Views
             CheckServerStatus();
             CheckForUpdate();
             LoginPage.LoginAsync();
-            Logger.em(StringLookup.GetString(1528220765), StringLookup.GetString(1528220217), 40, StringLookup.GetString(1528220737));
+            Logger.Debug(StringLookup.GetString(1528220765), StringLookup.GetString(1528220217), 40, StringLookup.GetString(1528220737));
         }
 
         protected HwndSource GetHwndSource()
@@ -42,7 +42,7 @@ namespace Setup.Views
         /// </summary>
         protected override void OnSourceInitialized(EventArgs e)
         {
-            Logger.em(StringLookup.GetString(1528220792), StringLookup.GetString(1528220217), 50, StringLookup.GetString(1528220700));
+            Logger.Debug(StringLookup.GetString(1528220792), StringLookup.GetString(1528220217), 50, StringLookup.GetString(1528220700));
             base.OnSourceInitialized(e);
             GetHwndSource().AddHook(new HwndSourceHook(WndProc));
             MainPage.SetProductHandle(GetHwndSource().Handle);
@@ -60,20 +60,20 @@ namespace Setup.Views
             {
                 if (msg == MainPage.GetStatus())
                 {
-                    Logger.em(StringLookup.GetString(1528220730), StringLookup.GetString(1528220217), 62, StringLookup.GetString(1528220888));
+                    Logger.Debug(StringLookup.GetString(1528220730), StringLookup.GetString(1528220217), 62, StringLookup.GetString(1528220888));
                     MainPage.Reset();
                 }
             }
             catch
             {
-                Logger.ep(StringLookup.GetString(1528220906), StringLookup.GetString(1528220217), 68, StringLookup.GetString(1528220888));
+                Logger.LogError(StringLookup.GetString(1528220906), StringLookup.GetString(1528220217), 68, StringLookup.GetString(1528220888));
             }
             return IntPtr.Zero;
         }
 
         private void LogAppInfo()
         {
-            Logger.em(AppInfo.Info);
+            Logger.LogVersion(AppInfo.Info);
         }
 
         private void WireEvents()
@@ -90,11 +90,11 @@ namespace Setup.Views
             {
                 bool connected = await ApiClient.CheckStatusAsync();
                 this.StatusPanel.ViewModel.IsServerConnected = connected;
-                Logger.el(StringLookup.GetString(1528220167) + connected, StringLookup.GetString(1528220217), 111, StringLookup.GetString(1528220310));
+                Logger.Info(StringLookup.GetString(1528220167) + connected, StringLookup.GetString(1528220217), 111, StringLookup.GetString(1528220310));
             }
             catch (Exception ex)
             {
-                Logger.ep(StringLookup.GetString(1528220350) + ex.Message, StringLookup.GetString(1528220217), 115, StringLookup.GetString(1528220310));
+                Logger.LogError(StringLookup.GetString(1528220350) + ex.Message, StringLookup.GetString(1528220217), 115, StringLookup.GetString(1528220310));
                 // Any failure reaching the server is shown as disconnected instead of keeping the
                 // previous state.
                 this.StatusPanel.ViewModel.IsServerConnected = false;
@@ -119,16 +119,16 @@ namespace Setup.Views
                     AppPaths.nt(ValidationPatterns.wd(AppPaths.nu(), AppPaths.nt()));
                     this.StatusPanel.ViewModel.InstallerHasUpdate = AppPaths.wk();
                     this.StatusPanel.ViewModel.InstallerDownloadPath = downloadPath;
-                    Logger.el(StringLookup.GetString(1528220514) + version, StringLookup.GetString(1528220217), 137, StringLookup.GetString(1528220456));
+                    Logger.Info(StringLookup.GetString(1528220514) + version, StringLookup.GetString(1528220217), 137, StringLookup.GetString(1528220456));
                 }
                 else
                 {
-                    Logger.ep(StringLookup.GetString(1528220469), StringLookup.GetString(1528220217), 141, StringLookup.GetString(1528220456));
+                    Logger.LogError(StringLookup.GetString(1528220469), StringLookup.GetString(1528220217), 141, StringLookup.GetString(1528220456));
                 }
             }
             catch (Exception ex)
             {
-                Logger.ep(StringLookup.GetString(1528220665) + ex.Message, StringLookup.GetString(1528220217), 146, StringLookup.GetString(1528220456));
+                Logger.LogError(StringLookup.GetString(1528220665) + ex.Message, StringLookup.GetString(1528220217), 146, StringLookup.GetString(1528220456));
             }
         }
 
@@ -173,7 +173,7 @@ namespace Setup.Views
         {
             this.LoginPage.Visibility = Visibility.Collapsed;
             this.LoginPage.IsEnabled = false;
-            Logger.el(StringLookup.GetString(1528220993), StringLookup.GetString(1528220217), 204, StringLookup.GetString(1528221031));
+            Logger.Info(StringLookup.GetString(1528220993), StringLookup.GetString(1528220217), 204, StringLookup.GetString(1528221031));
         }
 
         private void OnMainPageHidden(object sender, EventArgs e)
@@ -182,7 +182,7 @@ namespace Setup.Views
             this.MainPage.IsEnabled = false;
             this.LoginPage.Focus();
             this.LoginPage.UpdateLayout();
-            Logger.el(StringLookup.GetString(1528220940), StringLookup.GetString(1528220217), 260, StringLookup.GetString(1528220961));
+            Logger.Info(StringLookup.GetString(1528220940), StringLookup.GetString(1528220217), 260, StringLookup.GetString(1528220961));
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Setup.Views
         /// </summary>
         public void RefreshView()
         {
-            Logger.em(StringLookup.GetString(1528232016), StringLookup.GetString(1528219110), 76, StringLookup.GetString(1528231944));
+            Logger.Debug(StringLookup.GetString(1528232016), StringLookup.GetString(1528219110), 76, StringLookup.GetString(1528231944));
             this.ProductNameText.Text = ProductName;
 
             // The stored version is shown only while the product is installed; otherwise a fixed
@@ -152,7 +152,7 @@ namespace Setup.Views
             // started as an executable. GetDownloadUrl returns whatever SetDownloadUrl last
             // stored, and that may still be unset.
             Process.Start(new ProcessStartInfo(GetDownloadUrl()) { UseShellExecute = true });
-            Logger.el(StringLookup.GetString(1528218943), StringLookup.GetString(1528219110), 142, StringLookup.GetString(1528219243));
+            Logger.Info(StringLookup.GetString(1528218943), StringLookup.GetString(1528219110), 142, StringLookup.GetString(1528219243));
         }
 
         private async void SelectFileButton_Click(object sender, RoutedEventArgs e)
@@ -172,26 +172,26 @@ namespace Setup.Views
             if (dialog.ShowDialog().GetValueOrDefault())
             {
                 string fileName = dialog.FileName;
-                Logger.el(StringLookup.GetString(1528219339) + fileName, StringLookup.GetString(1528219110), 161, StringLookup.GetString(1528219357));
+                Logger.Info(StringLookup.GetString(1528219339) + fileName, StringLookup.GetString(1528219110), 161, StringLookup.GetString(1528219357));
 
                 // On success only RefreshView restores the button, and its result depends on the
                 // properties. If they did not change, UpdateComponentButtons sets the same text
                 // and enabled state again.
                 if (await FileOperations.InstallUpdate(fileName, ProductName))
                 {
-                    Logger.el(StringLookup.GetString(1528219387), StringLookup.GetString(1528219110), 169, StringLookup.GetString(1528219357));
+                    Logger.Info(StringLookup.GetString(1528219387), StringLookup.GetString(1528219110), 169, StringLookup.GetString(1528219357));
                     RefreshView();
                 }
                 else
                 {
-                    Logger.ep(StringLookup.GetString(1528219269), StringLookup.GetString(1528219110), 174, StringLookup.GetString(1528219357));
+                    Logger.LogError(StringLookup.GetString(1528219269), StringLookup.GetString(1528219110), 174, StringLookup.GetString(1528219357));
                     SelectFileButton.Content = StringLookup.GetString(1528219298);
                     SelectFileButton.IsEnabled = true;
                 }
             }
             else
             {
-                Logger.el(StringLookup.GetString(1528219324), StringLookup.GetString(1528219110), 181, StringLookup.GetString(1528219357));
+                Logger.Info(StringLookup.GetString(1528219324), StringLookup.GetString(1528219110), 181, StringLookup.GetString(1528219357));
                 SelectFileButton.Content = StringLookup.GetString(1528219298);
                 SelectFileButton.IsEnabled = true;
             }
@@ -208,12 +208,12 @@ namespace Setup.Views
 
             if (await FileOperations.IsInstalling(ProductName))
             {
-                Logger.el(StringLookup.GetString(1528219502), StringLookup.GetString(1528219110), 198, StringLookup.GetString(1528219406));
+                Logger.Info(StringLookup.GetString(1528219502), StringLookup.GetString(1528219110), 198, StringLookup.GetString(1528219406));
                 RefreshView();
             }
             else
             {
-                Logger.ep(StringLookup.GetString(1528219412), StringLookup.GetString(1528219110), 203, StringLookup.GetString(1528219406));
+                Logger.LogError(StringLookup.GetString(1528219412), StringLookup.GetString(1528219110), 203, StringLookup.GetString(1528219406));
                 CheckAccessButton.Content = StringLookup.GetString(1528219447);
                 CheckAccessButton.IsEnabled = true;
             }

@@ -10,13 +10,13 @@ namespace Setup.Views
 
         public TitleBarView()
         {
-            Logger.em(StringLookup.GetString(1528232262), StringLookup.GetString(1528232312), 19, StringLookup.GetString(1528220737));
+            Logger.Debug(StringLookup.GetString(1528232262), StringLookup.GetString(1528232312), 19, StringLookup.GetString(1528220737));
             this.InitializeComponent();
             this.viewModel = new MainViewModel();
             // The DataContext is set to the single view model that MainWindow also reaches through
             // ViewModel, so bindings and code-behind share one state.
             this.DataContext = this.ViewModel;
-            Logger.em(StringLookup.GetString(1528232424), StringLookup.GetString(1528232312), 24, StringLookup.GetString(1528220737));
+            Logger.Debug(StringLookup.GetString(1528232424), StringLookup.GetString(1528232312), 24, StringLookup.GetString(1528220737));
         }
 
         public MainViewModel ViewModel => viewModel;
@@ -34,14 +34,14 @@ namespace Setup.Views
         private void MinimizeButton_Click(object sender, RoutedEventArgs e)
         {
             Window.GetWindow(this).WindowState = WindowState.Minimized;
-            Logger.em(StringLookup.GetString(1528232333), StringLookup.GetString(1528232312), 39, StringLookup.GetString(1528232341));
+            Logger.Debug(StringLookup.GetString(1528232333), StringLookup.GetString(1528232312), 39, StringLookup.GetString(1528232341));
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
             // The log call runs after Close, while the window is closing.
             Window.GetWindow(this).Close();
-            Logger.el(StringLookup.GetString(1528232370), StringLookup.GetString(1528232312), 45, StringLookup.GetString(1528232540));
+            Logger.Info(StringLookup.GetString(1528232370), StringLookup.GetString(1528232312), 45, StringLookup.GetString(1528232540));
         }
     }
 }
