@@ -21,7 +21,7 @@ public static class AppPaths
     /// <summary>
     /// Reads the settings file into ConfigKeys and the install directory.
     /// </summary>
-    public static void wl()
+    public static void LoadSettings()
     {
         Dictionary<string, string> settings = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_settingsPath));
         ConfigKeys.FirstKey = settings["FirstKey"];
@@ -37,23 +37,23 @@ public static class AppPaths
     public static string GetInstallDirectory() => _selectedDirectory;
 
     /// <summary>The latest installer version.</summary>
-    public static void nu(string version) => _latestVersion = version;
+    public static void SetLatestVersion(string version) => _latestVersion = version;
 
-    public static string nu() => _latestVersion;
+    public static string GetLatestVersion() => _latestVersion;
 
     /// <summary>The latest installer's download path.</summary>
-    public static void nv(string path) => _downloadPath = path;
+    public static void SetDownloadPath(string path) => _downloadPath = path;
 
     /// <summary>The version to be at; it starts at the program's own version.</summary>
-    public static void nt(string version) => _targetVersion = version;
+    public static void SetTargetVersion(string version) => _targetVersion = version;
 
-    public static string nt() => _targetVersion;
+    public static string GetTargetVersion() => _targetVersion;
 
     /// <summary>Whether the version to be at is newer than the program's own.</summary>
-    public static bool wk()
+    public static bool IsUpdateAvailable()
     {
         string own = OwnVersion();
-        return ValidationPatterns.wd(nt(), own) != own;
+        return ValidationPatterns.NewerVersion(GetTargetVersion(), own) != own;
     }
 
     private static string OwnVersion() => typeof(AppPaths).Assembly.GetName().Version.ToString(3);

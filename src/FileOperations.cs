@@ -111,7 +111,7 @@ public static partial class FileOperations
     /// Takes the install directory from the settings; it is used without asking when that folder
     /// exists.
     /// </summary>
-    public static void lg()
+    public static void LoadInstallDirectory()
     {
         _installDirectory = AppPaths.GetInstallDirectory();
         _useDefaultDirectory = FileSystemHelper.DirectoryExists(_installDirectory);

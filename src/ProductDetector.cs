@@ -183,7 +183,7 @@ public static class ProductDetector
     }
 
     /// <summary>Reads the products recorded in updatePath.</summary>
-    public static void ge()
+    public static void LoadProducts()
     {
         installedProducts = new List<InstalledProduct>();
         if (!File.Exists(updatePath))

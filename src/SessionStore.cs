@@ -92,7 +92,7 @@ public static partial class SessionStore
     }
 
     /// <summary>Reads the saved session back, when there is one.</summary>
-    public static void vx()
+    public static void Load()
     {
         if (!File.Exists(_storePath))
         {

@@ -11,7 +11,7 @@ public static class ValidationPatterns
     /// Returns the candidate when it is a dotted three-number version newer than current, compared
     /// part by part as numbers; otherwise current.
     /// </summary>
-    public static string wd(string candidate, string current)
+    public static string NewerVersion(string candidate, string current)
     {
         Match next = _pattern.Match(candidate ?? string.Empty);
         Match now = _pattern.Match(current ?? string.Empty);

@@ -45,7 +45,7 @@ public class ProductTests
         string destination = Path.Combine(folder, ConfigKeys.ModeFolderName);
         FileOperations.ExtractPackage(package, destination);
         ProductDetector.RegisterProduct("product", FileOperations.GetPackageInfo(package), destination);
-        ProductDetector.ge();
+        ProductDetector.LoadProducts();
         ProductDetector.Detect();
 
         ProductDetector.InstalledProduct product = ProductDetector.GetProduct("product");

@@ -17,18 +17,18 @@ public class SettingsTests
     }
 
     [Fact]
-    public void OnlyANewerValidVersionIsTakenAndWkFollows()
+    public void OnlyANewerValidVersionIsTakenAndIsUpdateAvailableFollows()
     {
-        Assert.Equal("1.10.0", ValidationPatterns.wd("1.10.0", "1.9.9"));
-        Assert.Equal("1.2.3", ValidationPatterns.wd("1.2.2", "1.2.3"));
-        Assert.Equal("1.2.3", ValidationPatterns.wd("1.2.3", "1.2.3"));
-        Assert.Equal("1.2.3", ValidationPatterns.wd("2.0", "1.2.3"));
-        Assert.Equal("1.2.3", ValidationPatterns.wd("2.0.0.1", "1.2.3"));
+        Assert.Equal("1.10.0", ValidationPatterns.NewerVersion("1.10.0", "1.9.9"));
+        Assert.Equal("1.2.3", ValidationPatterns.NewerVersion("1.2.2", "1.2.3"));
+        Assert.Equal("1.2.3", ValidationPatterns.NewerVersion("1.2.3", "1.2.3"));
+        Assert.Equal("1.2.3", ValidationPatterns.NewerVersion("2.0", "1.2.3"));
+        Assert.Equal("1.2.3", ValidationPatterns.NewerVersion("2.0.0.1", "1.2.3"));
 
-        string own = AppPaths.nt();
-        Assert.False(AppPaths.wk());
-        AppPaths.nt(ValidationPatterns.wd("99.0.0", AppPaths.nt()));
-        Assert.True(AppPaths.wk());
-        AppPaths.nt(own);
+        string own = AppPaths.GetTargetVersion();
+        Assert.False(AppPaths.IsUpdateAvailable());
+        AppPaths.SetTargetVersion(ValidationPatterns.NewerVersion("99.0.0", AppPaths.GetTargetVersion()));
+        Assert.True(AppPaths.IsUpdateAvailable());
+        AppPaths.SetTargetVersion(own);
     }
 }

@@ -48,7 +48,7 @@ public class SignInTests
         SessionStore.TokenData = null;
         SessionStore.HasTokenData = false;
 
-        SessionStore.vx();
+        SessionStore.Load();
         Assert.True(SessionStore.IsAutoLoginEnabled());
         Assert.Equal("user@example.com", SessionStore.Email);
         Assert.Equal("token", SessionStore.GetToken());
@@ -58,7 +58,7 @@ public class SignInTests
         bool signedOut = false;
         mainViewModel.LogoutCallback = () => signedOut = true;
         mainViewModel.LogoutCommand.Execute(null);
-        SessionStore.vx();
+        SessionStore.Load();
 
         Assert.True(signedOut);
         Assert.False(SessionStore.IsAutoLoginEnabled());

@@ -12,7 +12,7 @@ internal static class StandIn
 {
     public static async Task<WebApplication> StartAsync()
     {
-        AppPaths.wl();
+        AppPaths.LoadSettings();
         WebApplication server = StandInServer.Build(new[] { "--urls", ConfigKeys.FirstKey.TrimEnd('/'), "--Email", "user@example.com", "--Password", "secret", "--Logging:LogLevel:Default", "Warning" });
         await server.StartAsync();
         return server;
@@ -22,7 +22,7 @@ internal static class StandIn
     public static void ResetProducts()
     {
         File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringLookup.GetString(1528222752)));
-        ProductDetector.ge();
+        ProductDetector.LoadProducts();
     }
 
     public static string NewFolder()

@@ -18,11 +18,11 @@ namespace Setup.Views
             InitializeComponent();
             LogAppInfo();
             WireEvents();
-            SessionStore.vx();
-            ProductDetector.ge();
+            SessionStore.Load();
+            ProductDetector.LoadProducts();
             ProductDetector.Detect();
-            AppPaths.wl();
-            FileOperations.lg();
+            AppPaths.LoadSettings();
+            FileOperations.LoadInstallDirectory();
             // Both checks are async void: the constructor does not wait for them, and each one
             // catches its own exceptions and logs them.
             CheckServerStatus();
@@ -112,12 +112,12 @@ namespace Setup.Views
                     // 1, 4 and 2 with a dot separator give "1.4.2".
                     string version = $"{record.ug.uv}{StringLookup.GetString(1528223229)}{record.ug.uw}{StringLookup.GetString(1528223229)}{record.ug.ux}";
                     string downloadPath = record.uo;
-                    AppPaths.nu(version);
-                    AppPaths.nv(downloadPath);
-                    // Runs after nu and nv have stored the new values, because it reads
-                    // AppPaths.nu() back.
-                    AppPaths.nt(ValidationPatterns.wd(AppPaths.nu(), AppPaths.nt()));
-                    this.StatusPanel.ViewModel.InstallerHasUpdate = AppPaths.wk();
+                    AppPaths.SetLatestVersion(version);
+                    AppPaths.SetDownloadPath(downloadPath);
+                    // Runs after SetLatestVersion and SetDownloadPath have stored the new values,
+                    // because it reads AppPaths.GetLatestVersion() back.
+                    AppPaths.SetTargetVersion(ValidationPatterns.NewerVersion(AppPaths.GetLatestVersion(), AppPaths.GetTargetVersion()));
+                    this.StatusPanel.ViewModel.InstallerHasUpdate = AppPaths.IsUpdateAvailable();
                     this.StatusPanel.ViewModel.InstallerDownloadPath = downloadPath;
                     Logger.Info(StringLookup.GetString(1528220514) + version, StringLookup.GetString(1528220217), 137, StringLookup.GetString(1528220456));
                 }
