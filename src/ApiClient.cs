@@ -22,9 +22,9 @@ public static class ApiClient
     /// <summary>Get list of usage records.</summary>
     public static async Task<List<UsageRecord>> FetchItemsAsync()
     {
-        // The URL is the base key followed by the endpoint key, so the base must supply any
+        // The URL is the base URL followed by the endpoint path, so the base must supply any
         // separator needed.
-        string url = ConfigKeys.FirstKey + ConfigKeys.FifthKey;
+        string url = ConfigKeys.BaseUrl + ConfigKeys.ProductsPath;
         try
         {
             HttpResponseMessage response = await ApiClient.httpClient.GetAsync(url);
@@ -58,7 +58,7 @@ public static class ApiClient
     public static async Task<bool> CheckStatusAsync()
     {
         // Network failures are not caught here and reach the caller as HttpRequestException.
-        HttpResponseMessage response = await ApiClient.httpClient.GetAsync(ConfigKeys.FirstKey + ConfigKeys.SixthKey);
+        HttpResponseMessage response = await ApiClient.httpClient.GetAsync(ConfigKeys.BaseUrl + ConfigKeys.StatusPath);
         if (!response.IsSuccessStatusCode)
         {
             throw new Exception($"{StringLookup.GetString(1528224575)}{await response.Content.ReadAsStringAsync()}");
@@ -74,7 +74,7 @@ public static class ApiClient
     public static async Task<LoginResponse> PostRequestAsync(string userName, string password, string token)
     {
         Pair<string, string> credentials = new Pair<string, string>(userName, password);
-        string url = ConfigKeys.FirstKey + ConfigKeys.SecondKey;
+        string url = ConfigKeys.BaseUrl + ConfigKeys.LoginPath;
         // The credentials pair is serialized as the JSON request body, sent with UTF-8 encoding.
         StringContent content = new StringContent(JsonSerializer.Serialize(credentials), Encoding.UTF8, StringLookup.GetString(1528224762));
         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url) { Content = content };
@@ -134,7 +134,7 @@ public static class ApiClient
     public static async Task<List<LogEntry>> FetchAuthorizedItemsAsync(string authToken)
     {
         // Set 'new' token.
-        string url = ConfigKeys.FirstKey + ConfigKeys.FourthKey;
+        string url = ConfigKeys.BaseUrl + ConfigKeys.ActivationsPath;
         // Sets the header on the shared client, so this token goes with every later request from
         // any method.
         ApiClient.httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(StringLookup.GetString(1528224380), authToken);
@@ -167,7 +167,7 @@ public static class ApiClient
     {
         // Same endpoint as the list fetch with an extra path segment, so a single record comes
         // back.
-        string url = ConfigKeys.FirstKey + ConfigKeys.FifthKey + StringLookup.GetString(1528224606);
+        string url = ConfigKeys.BaseUrl + ConfigKeys.ProductsPath + StringLookup.GetString(1528224606);
         try
         {
             HttpResponseMessage response = await ApiClient.httpClient.GetAsync(url);

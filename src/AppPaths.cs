@@ -24,13 +24,13 @@ public static class AppPaths
     public static void LoadSettings()
     {
         Dictionary<string, string> settings = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_settingsPath));
-        ConfigKeys.FirstKey = settings["FirstKey"];
-        ConfigKeys.SecondKey = settings["SecondKey"];
-        ConfigKeys.FourthKey = settings["FourthKey"];
-        ConfigKeys.FifthKey = settings["FifthKey"];
-        ConfigKeys.SixthKey = settings["SixthKey"];
-        ConfigKeys.ModeKey = settings["ModeKey"];
-        ConfigKeys.ModeFolderName = settings["ModeFolderName"];
+        ConfigKeys.BaseUrl = settings["FirstKey"];
+        ConfigKeys.LoginPath = settings["SecondKey"];
+        ConfigKeys.ActivationsPath = settings["FourthKey"];
+        ConfigKeys.ProductsPath = settings["FifthKey"];
+        ConfigKeys.StatusPath = settings["SixthKey"];
+        ConfigKeys.ProductName = settings["ModeKey"];
+        ConfigKeys.ProductFolderName = settings["ModeFolderName"];
         _selectedDirectory = settings["InstallDirectory"];
     }
 

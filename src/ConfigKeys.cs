@@ -7,23 +7,23 @@ using Timer = System.Threading.Timer;
 /// </summary>
 public static class ConfigKeys
 {
-    public static string FirstKey = "";
+    public static string BaseUrl = "";
 
-    public static string SecondKey = "";
+    public static string LoginPath = "";
 
     public static string ThirdKey = "";
 
-    public static string FourthKey = "";
+    public static string ActivationsPath = "";
 
-    public static string FifthKey = "";
+    public static string ProductsPath = "";
 
-    public static string SixthKey = "";
+    public static string StatusPath = "";
 
     public static string SeventhKey = "";
 
     public static string EighthKey = "";
 
-    public static string ModeKey = "";
+    public static string ProductName = "";
 
-    public static string ModeFolderName = "";
+    public static string ProductFolderName = "";
 }

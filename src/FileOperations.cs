@@ -78,11 +78,11 @@ public static partial class FileOperations
                 return false;
             }
         }
-        if (targetKind == ConfigKeys.ModeKey)
+        if (targetKind == ConfigKeys.ProductName)
         {
             // The folder name is joined with a separator, so "C:\\X" with the folder name "M" gives
             // "C:\\X\\M".
-            destinationDirectory = Path.Combine(destinationDirectory, ConfigKeys.ModeFolderName);
+            destinationDirectory = Path.Combine(destinationDirectory, ConfigKeys.ProductFolderName);
         }
         if (!IsValidPackage(sourceFile))
         {

@@ -11,11 +11,11 @@ public class ProductTests
     {
         await using WebApplication server = await StandIn.StartAsync();
         StandIn.ResetProducts();
-        ProductDetector.RegisterProduct(ConfigKeys.ModeKey, "1.0.0", StandIn.NewFolder());
+        ProductDetector.RegisterProduct(ConfigKeys.ProductName, "1.0.0", StandIn.NewFolder());
 
         ProductDetector.UpdateProducts(await ApiClient.FetchItemsAsync());
 
-        ProductDetector.InstalledProduct product = ProductDetector.GetProduct(ConfigKeys.ModeKey);
+        ProductDetector.InstalledProduct product = ProductDetector.GetProduct(ConfigKeys.ProductName);
         Assert.Equal("1.2.0", product.LatestVersion);
         Assert.Equal("https://downloads.example.com/sample-aircraft.zip", product.DownloadUrl);
         Assert.Equal("https://downloads.example.com/sample-aircraft/changelog", product.ChangeLogUrl);
@@ -42,7 +42,7 @@ public class ProductTests
         Assert.False(FileOperations.IsValidPackage(Path.Combine(folder, "missing.zip")));
         Assert.True(FileOperations.IsValidPackage(package));
 
-        string destination = Path.Combine(folder, ConfigKeys.ModeFolderName);
+        string destination = Path.Combine(folder, ConfigKeys.ProductFolderName);
         FileOperations.ExtractPackage(package, destination);
         ProductDetector.RegisterProduct("product", FileOperations.GetPackageInfo(package), destination);
         ProductDetector.LoadProducts();

@@ -13,7 +13,7 @@ internal static class StandIn
     public static async Task<WebApplication> StartAsync()
     {
         AppPaths.LoadSettings();
-        WebApplication server = StandInServer.Build(new[] { "--urls", ConfigKeys.FirstKey.TrimEnd('/'), "--Email", "user@example.com", "--Password", "secret", "--Logging:LogLevel:Default", "Warning" });
+        WebApplication server = StandInServer.Build(new[] { "--urls", ConfigKeys.BaseUrl.TrimEnd('/'), "--Email", "user@example.com", "--Password", "secret", "--Logging:LogLevel:Default", "Warning" });
         await server.StartAsync();
         return server;
     }

@@ -140,7 +140,7 @@ namespace Setup.Views
         }
 
         /// <summary>
-        /// The changed product's name is ignored, so any change refreshes the ConfigKeys.ModeKey
+        /// The changed product's name is ignored, so any change refreshes the ConfigKeys.ProductName
         /// product.
         /// </summary>
         private void OnProductChanged(string productName)
@@ -149,12 +149,12 @@ namespace Setup.Views
         }
 
         /// <summary>
-        /// If no product exists under ConfigKeys.ModeKey, the panel keeps its old values and
+        /// If no product exists under ConfigKeys.ProductName, the panel keeps its old values and
         /// simConnect is not told about access.
         /// </summary>
         private void UpdateProductStatus()
         {
-            var CurrentStatus = ProductDetector.GetProduct(ConfigKeys.ModeKey);
+            var CurrentStatus = ProductDetector.GetProduct(ConfigKeys.ProductName);
             if (CurrentStatus != null)
             {
                 productPanel.ProductName = CurrentStatus.displayName;
