@@ -19,7 +19,7 @@ public static partial class FileOperations
     /// copying the core files fails; pending is cleared only on the missing-folder and success
     /// paths.
     /// </summary>
-    public static async Task<bool> IsInstalling(string moduleName)
+    public static async Task<bool> InstallModule(string moduleName)
     {
         ProductDetector.InstalledProduct product = ProductDetector.GetProduct(moduleName);
         if (product == null)
@@ -51,7 +51,7 @@ public static partial class FileOperations
         return true;
     }
 
-    public static async Task<bool> InstallUpdate(string installerFilePath, string targetKind)
+    public static async Task<bool> InstallUpdate(string installerFilePath, string productName)
     {
         string sourceFile = installerFilePath;
         // When the default folder is used, the stored directory is taken unchanged; otherwise the
@@ -78,7 +78,7 @@ public static partial class FileOperations
                 return false;
             }
         }
-        if (targetKind == ConfigKeys.ProductName)
+        if (productName == ConfigKeys.ProductName)
         {
             // The folder name is joined with a separator, so "C:\\X" with the folder name "M" gives
             // "C:\\X\\M".
@@ -102,8 +102,8 @@ public static partial class FileOperations
         }
         // The product is registered only after extraction succeeds, so a failed install never
         // records the new package info.
-        ProductDetector.RegisterProduct(targetKind, GetPackageInfo(sourceFile), destinationDirectory);
-        Logger.LogInfo("模块:" + targetKind + "，已升级至最新版本", "FileOperations", 72, "I:\\Code\\EFB-Interface-Server\\client\\FileOperations.cs");
+        ProductDetector.RegisterProduct(productName, GetPackageVersion(sourceFile), destinationDirectory);
+        Logger.LogInfo("模块:" + productName + "，已升级至最新版本", "FileOperations", 72, "I:\\Code\\EFB-Interface-Server\\client\\FileOperations.cs");
         return true;
     }
 
@@ -131,7 +131,7 @@ public static partial class FileOperations
     /// <summary>
     /// The version in the package's manifest.json, field package_version; null when there is none.
     /// </summary>
-    public static string GetPackageInfo(string filePath)
+    public static string GetPackageVersion(string filePath)
     {
         using ZipArchive archive = ZipFile.OpenRead(filePath);
         ZipArchiveEntry manifest = null;

@@ -93,7 +93,7 @@ public static class ProductDetector
         }
 
         /// <summary>The product's name, which is also the name it is looked up by.</summary>
-        public string displayName
+        public string ProductName
         {
             get => productName;
             set => productName = value;
@@ -179,7 +179,7 @@ public static class ProductDetector
     /// <summary>Finds a product by its name, or null.</summary>
     public static InstalledProduct GetProduct(string name)
     {
-        return installedProducts.Find(product => product.displayName == name);
+        return installedProducts.Find(product => product.ProductName == name);
     }
 
     /// <summary>Reads the products recorded in updatePath.</summary>
@@ -195,7 +195,7 @@ public static class ProductDetector
         {
             InstalledProduct product = new InstalledProduct
             {
-                displayName = info.ProductName,
+                ProductName = info.ProductName,
                 ProductId = info.ProductID,
                 IsInstalled = info.IsProductInstalled,
                 InstalledVersion = info.ProductInstalledVersion,
@@ -250,7 +250,7 @@ public static class ProductDetector
         RefreshUpdate(product);
         List<ProductInfo> records = installedProducts.ConvertAll(item => new ProductInfo
         {
-            ProductName = item.displayName,
+            ProductName = item.ProductName,
             ProductID = item.ProductId,
             IsProductInstalled = item.IsInstalled,
             ProductInstalledVersion = item.InstalledVersion,
@@ -284,7 +284,7 @@ public static class ProductDetector
         InstalledProduct product = GetProduct(name);
         if (product == null)
         {
-            product = new InstalledProduct { displayName = name };
+            product = new InstalledProduct { ProductName = name };
             installedProducts.Add(product);
         }
 

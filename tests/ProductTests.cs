@@ -44,7 +44,7 @@ public class ProductTests
 
         string destination = Path.Combine(folder, ConfigKeys.ProductFolderName);
         FileOperations.ExtractPackage(package, destination);
-        ProductDetector.RegisterProduct("product", FileOperations.GetPackageInfo(package), destination);
+        ProductDetector.RegisterProduct("product", FileOperations.GetPackageVersion(package), destination);
         ProductDetector.LoadProducts();
         ProductDetector.Detect();
 
@@ -70,11 +70,11 @@ public class ProductTests
         ProductDetector.RegisterProduct("product", "1.0.0", folder);
         ProductDetector.RegisterProduct("moved", "1.0.0", Path.Combine(folder, "missing"));
 
-        Assert.True(await FileOperations.IsInstalling("product"));
+        Assert.True(await FileOperations.InstallModule("product"));
         Assert.Equal("core", File.ReadAllText(Path.Combine(folder, "bin", "core.dll")));
         Assert.False(ProductDetector.GetProduct("product").IsPending);
-        Assert.False(await FileOperations.IsInstalling("unknown"));
-        Assert.False(await FileOperations.IsInstalling("moved"));
+        Assert.False(await FileOperations.InstallModule("unknown"));
+        Assert.False(await FileOperations.InstallModule("moved"));
         Assert.False(ProductDetector.GetProduct("moved").IsPending);
     }
 }

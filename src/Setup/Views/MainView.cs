@@ -127,7 +127,7 @@ namespace Setup.Views
                         if (product != null)
                         {
                             product.HasAccess = true;
-                            Logger.Debug("Access granted: " + product.displayName + ".");
+                            Logger.Debug("Access granted: " + product.ProductName + ".");
                         }
                     }
                 }
@@ -157,7 +157,7 @@ namespace Setup.Views
             var CurrentStatus = ProductDetector.GetProduct(ConfigKeys.ProductName);
             if (CurrentStatus != null)
             {
-                productPanel.ProductName = CurrentStatus.displayName;
+                productPanel.ProductName = CurrentStatus.ProductName;
                 productPanel.IsProductInstalled = CurrentStatus.IsInstalled;
                 productPanel.HasAccess = CurrentStatus.HasAccess;
                 productPanel.ProductInstalledVersion = CurrentStatus.InstalledVersion;

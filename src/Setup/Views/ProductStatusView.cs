@@ -206,7 +206,7 @@ namespace Setup.Views
             CheckAccessButton.Content = StringLookup.GetString(1528219460);
             CheckAccessButton.IsEnabled = false;
 
-            if (await FileOperations.IsInstalling(ProductName))
+            if (await FileOperations.InstallModule(ProductName))
             {
                 Logger.Info(StringLookup.GetString(1528219502), StringLookup.GetString(1528219110), 198, StringLookup.GetString(1528219406));
                 RefreshView();
