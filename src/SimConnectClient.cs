@@ -17,14 +17,14 @@ public sealed partial class SimConnectClient
     private DispatcherTimer timer = new DispatcherTimer();
 
     /// <summary>
-    /// Set when a connection is asked for; nothing in this part of the class reads or writes it.
+    /// Set while a connection is asked for; the timer retries the connection only then.
     /// </summary>
     private bool connectionRequested;
 
     private bool useAircraftConnection;
 
-    // Connection settings.
-    private ConnectionSettings connectionSettings;
+    // The access state sent to the aircraft.
+    private ConnectionSettings accessStatus;
 
     // Event handler for when the connection state changes.
     private EventHandler<bool> connectionStateChanged;
@@ -33,18 +33,18 @@ public sealed partial class SimConnectClient
     private Microsoft.FlightSimulator.SimConnect.SimConnect simConnect;
 
     /// <summary>
-    /// Both event names come from StringLookup at construction, so they are fixed for the life of
-    /// the instance.
+    /// Both client-data names come from StringLookup at construction, so they are fixed for the
+    /// life of the instance.
     /// </summary>
-    private string firstEventName = StringLookup.GetString(1528223714);
+    private string registrationDataName = StringLookup.GetString(1528223714);
 
-    private string secondEventName = StringLookup.GetString(1528223623);
+    private string registrationStatusName = StringLookup.GetString(1528223623);
 
     // Raw data object holding data received from MSFS.
     private SimDataDefinition simData = new SimDataDefinition();
 
     // The handle used by SimConnect.
-    private IntPtr handle = new IntPtr(0);
+    private IntPtr handle = IntPtr.Zero;
 
     public SimConnectClient()
     {
@@ -102,7 +102,7 @@ public sealed partial class SimConnectClient
     /// <summary>
     /// The window message id that tells the window SimConnect messages are waiting.
     /// </summary>
-    public int GetStatus()
+    public int GetWindowMessage()
     {
         return WM_USER_SIMCONNECT;
     }
@@ -110,7 +110,7 @@ public sealed partial class SimConnectClient
     /// <summary>
     /// Receives the waiting SimConnect messages; a COMException means the connection is lost.
     /// </summary>
-    public void Reset()
+    public void ReceiveMessages()
     {
         try
         {
@@ -126,12 +126,12 @@ public sealed partial class SimConnectClient
     /// <summary>
     /// Stores the user's access state and, when connected, sends it to the aircraft.
     /// </summary>
-    public void CheckAccess(bool hasAccess)
+    public void SetAccess(bool hasAccess)
     {
-        this.connectionSettings = hasAccess
+        this.accessStatus = hasAccess
             ? ConnectionSettings.IXTEDEX_C919X_USER_REGISTRATION_STATUS_OPTION_SUCCESS
             : ConnectionSettings.IXTEDEX_C919X_USER_REGISTRATION_STATUS_OPTION_NOT_READY;
-        Logger.Debug("Access state set: " + this.connectionSettings);
+        Logger.Debug("Access state set: " + this.accessStatus);
         this.SendAccessStatus();
     }
 
@@ -160,8 +160,8 @@ public sealed partial class SimConnectClient
         {
             // The handler subscriptions are made before any message can be received.
             this.simConnect = new Microsoft.FlightSimulator.SimConnect.SimConnect("Setup", this.handle, (uint)WM_USER_SIMCONNECT, null, 0);
-            this.simConnect.OnRecvOpen += new Microsoft.FlightSimulator.SimConnect.SimConnect.RecvOpenEventHandler(this.OnRecvOpen);
-            this.simConnect.OnRecvQuit += new Microsoft.FlightSimulator.SimConnect.SimConnect.RecvQuitEventHandler(this.OnRecvQuit);
+            this.simConnect.OnRecvOpen += this.OnRecvOpen;
+            this.simConnect.OnRecvQuit += this.OnRecvQuit;
             Logger.Info("SimConnect opened");
         }
         catch (System.Runtime.InteropServices.COMException ex)
@@ -178,8 +178,8 @@ public sealed partial class SimConnectClient
     private void OnRecvOpen(Microsoft.FlightSimulator.SimConnect.SimConnect sender, SIMCONNECT_RECV_OPEN data)
     {
         Logger.Info("Connected to the simulator");
-        sender.MapClientDataNameToID(this.firstEventName, DataId.IXTEDEX_C919X_USER_REGISTRATION_DATA_ID);
-        sender.MapClientDataNameToID(this.secondEventName, DataId.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_ID);
+        sender.MapClientDataNameToID(this.registrationDataName, DataId.IXTEDEX_C919X_USER_REGISTRATION_DATA_ID);
+        sender.MapClientDataNameToID(this.registrationStatusName, DataId.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_ID);
         sender.AddToClientDataDefinition(DataDefinition.IXTEDEX_C919X_USER_REGISTRATION_DATA_DEFINITION, 0, (uint)System.Runtime.InteropServices.Marshal.SizeOf<SimDataDefinition>(), 0, 0);
         sender.AddToClientDataDefinition(DataDefinition.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_DEFINITION, 0, (uint)System.Runtime.InteropServices.Marshal.SizeOf<PackedHeader>(), 0, 0);
         this.connectionStateChanged?.Invoke(this, true);
@@ -212,8 +212,8 @@ public sealed partial class SimConnectClient
                 DataDefinition.IXTEDEX_C919X_REGISTRATION_STATUS_DATA_DEFINITION,
                 SIMCONNECT_CLIENT_DATA_SET_FLAG.DEFAULT,
                 0,
-                new PackedHeader { Value = (int)this.connectionSettings });
-            Logger.Debug("Access state sent: " + this.connectionSettings);
+                new PackedHeader { Value = (int)this.accessStatus });
+            Logger.Debug("Access state sent: " + this.accessStatus);
         }
         catch (System.Runtime.InteropServices.COMException ex)
         {

@@ -49,7 +49,7 @@ namespace Setup.Views
 
         /// <summary>
         /// The order matters. Products must be loaded before activations, because LoadActivations
-        /// only flags products that ProductDetector already knows. The panel and CheckAccess then
+        /// only flags products that ProductDetector already knows. The panel and SetAccess then
         /// read those flags, and the simulator connects last.
         /// </summary>
         public async void OnLoaded(object sender, EventArgs e)
@@ -61,19 +61,19 @@ namespace Setup.Views
             simConnect.Connect();
         }
 
-        public void SetProductHandle(nint handle)
+        public void SetWindowHandle(nint handle)
         {
             simConnect.SetWindowHandle(handle);
         }
 
-        public int GetStatus()
+        public int GetWindowMessage()
         {
-            return simConnect.GetStatus();
+            return simConnect.GetWindowMessage();
         }
 
-        public void Reset()
+        public void ReceiveMessages()
         {
-            simConnect.Reset();
+            simConnect.ReceiveMessages();
         }
 
         #region 释放资源
@@ -166,7 +166,7 @@ namespace Setup.Views
                 productPanel.HasUpdate = CurrentStatus.HasUpdate;
                 productPanel.SetChangeLogUrl(CurrentStatus.ChangeLogUrl);
                 productPanel.SetDownloadUrl(CurrentStatus.DownloadUrl);
-                simConnect.CheckAccess(CurrentStatus.HasAccess);
+                simConnect.SetAccess(CurrentStatus.HasAccess);
             }
         }
 

@@ -45,23 +45,23 @@ namespace Setup.Views
             Logger.Debug(StringLookup.GetString(1528220792), StringLookup.GetString(1528220217), 50, StringLookup.GetString(1528220700));
             base.OnSourceInitialized(e);
             GetHwndSource().AddHook(new HwndSourceHook(WndProc));
-            MainPage.SetProductHandle(GetHwndSource().Handle);
+            MainPage.SetWindowHandle(GetHwndSource().Handle);
         }
 
         /// <summary>
-        /// The hook compares every window message with the id from MainPage.GetStatus() and passes the
-        /// matching one to MainPage.Reset. Exceptions are logged and swallowed so they cannot escape
-        /// the message loop. handled is never set, so each message still reaches default
-        /// processing.
+        /// The hook compares every window message with the id from MainPage.GetWindowMessage() and
+        /// passes the matching one to MainPage.ReceiveMessages. Exceptions are logged and swallowed
+        /// so they cannot escape the message loop. handled is never set, so each message still
+        /// reaches default processing.
         /// </summary>
         private IntPtr WndProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
             try
             {
-                if (msg == MainPage.GetStatus())
+                if (msg == MainPage.GetWindowMessage())
                 {
                     Logger.Debug(StringLookup.GetString(1528220730), StringLookup.GetString(1528220217), 62, StringLookup.GetString(1528220888));
-                    MainPage.Reset();
+                    MainPage.ReceiveMessages();
                 }
             }
             catch
