@@ -10,12 +10,12 @@ using System.Text;
 /// </summary>
 public static class ByteConstants
 {
-    private static readonly byte[] firstBytes = Encoding.UTF8.GetBytes(StringLookup.GetString(1528225101));
+    private static readonly byte[] keyBytes = Encoding.UTF8.GetBytes(StringLookup.GetString(1528225101));
 
     /// <summary>
     /// Built from the same lookup key as the first array, so both hold the same bytes.
     /// </summary>
-    private static readonly byte[] secondBytes = Encoding.UTF8.GetBytes(StringLookup.GetString(1528225101));
+    private static readonly byte[] ivBytes = Encoding.UTF8.GetBytes(StringLookup.GetString(1528225101));
 
     /// <summary>
     /// The key and IV are hashes of the two arrays, since AES takes fixed sizes.
@@ -23,8 +23,8 @@ public static class ByteConstants
     private static Aes CreateAes()
     {
         Aes aes = Aes.Create();
-        aes.Key = SHA256.HashData(firstBytes);
-        aes.IV = MD5.HashData(secondBytes);
+        aes.Key = SHA256.HashData(keyBytes);
+        aes.IV = MD5.HashData(ivBytes);
         return aes;
     }
 

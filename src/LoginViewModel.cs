@@ -120,9 +120,9 @@ public sealed partial class LoginViewModel : System.ComponentModel.INotifyProper
         {
             // A buffer with capacity 49 is passed together with that capacity, so the device code
             // written into it is bounded by the buffer size.
-            var helper = new StringBuilder(49);
-            NativeMethods.GetMachineId(helper, helper.Capacity);
-            var loginResult = await ApiClient.PostRequestAsync(Email, Password, helper.ToString());
+            var deviceCode = new StringBuilder(49);
+            NativeMethods.GetMachineId(deviceCode, deviceCode.Capacity);
+            var loginResult = await ApiClient.PostRequestAsync(Email, Password, deviceCode.ToString());
 
             SessionStore.Email = Email;
             // The "license-model-" prefix is stripped from the token before it is stored, so

@@ -154,19 +154,19 @@ namespace Setup.Views
         /// </summary>
         private void UpdateProductStatus()
         {
-            var CurrentStatus = ProductDetector.GetProduct(ConfigKeys.ProductName);
-            if (CurrentStatus != null)
+            var product = ProductDetector.GetProduct(ConfigKeys.ProductName);
+            if (product != null)
             {
-                productPanel.ProductName = CurrentStatus.ProductName;
-                productPanel.IsProductInstalled = CurrentStatus.IsInstalled;
-                productPanel.HasAccess = CurrentStatus.HasAccess;
-                productPanel.ProductInstalledVersion = CurrentStatus.InstalledVersion;
-                productPanel.ProductChangeLog = CurrentStatus.ChangeLog;
-                productPanel.LogTitle = "更新时间:" + CurrentStatus.UpdateTime + "\n大小:" + CurrentStatus.Size;
-                productPanel.HasUpdate = CurrentStatus.HasUpdate;
-                productPanel.SetChangeLogUrl(CurrentStatus.ChangeLogUrl);
-                productPanel.SetDownloadUrl(CurrentStatus.DownloadUrl);
-                simConnect.SetAccess(CurrentStatus.HasAccess);
+                productPanel.ProductName = product.ProductName;
+                productPanel.IsProductInstalled = product.IsInstalled;
+                productPanel.HasAccess = product.HasAccess;
+                productPanel.ProductInstalledVersion = product.InstalledVersion;
+                productPanel.ProductChangeLog = product.ChangeLog;
+                productPanel.LogTitle = "更新时间:" + product.UpdateTime + "\n大小:" + product.Size;
+                productPanel.HasUpdate = product.HasUpdate;
+                productPanel.SetChangeLogUrl(product.ChangeLogUrl);
+                productPanel.SetDownloadUrl(product.DownloadUrl);
+                simConnect.SetAccess(product.HasAccess);
             }
         }
 

@@ -132,9 +132,9 @@ namespace Setup.Views
             }
         }
 
-        private void OnSimConnectionChanged(object sender, bool onWorld)
+        private void OnSimConnectionChanged(object sender, bool isConnected)
         {
-            this.StatusPanel.ViewModel.IsMSFSConnected = onWorld;
+            this.StatusPanel.ViewModel.IsMSFSConnected = isConnected;
         }
 
         private void OnLogin()
