@@ -66,8 +66,7 @@ public static class ApiClient
 
         // At this point the status is always a success, so this method returns true or throws and
         // never returns false.
-        bool isOnline = response.IsSuccessStatusCode;
-        return isOnline;
+        return response.IsSuccessStatusCode;
     }
 
     /// <summary>Request token from server.</summary>

@@ -51,9 +51,8 @@ public static partial class FileOperations
         return true;
     }
 
-    public static async Task<bool> InstallUpdate(string installerFilePath, string productName)
+    public static async Task<bool> InstallUpdate(string sourceFile, string productName)
     {
-        string sourceFile = installerFilePath;
         // When the default folder is used, the stored directory is taken unchanged; otherwise the
         // folder chosen in the dialog replaces it.
         string destinationDirectory = _installDirectory;

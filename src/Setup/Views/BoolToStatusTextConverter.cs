@@ -14,9 +14,8 @@ namespace Setup.Views
         {
             // A non-bool value returns UnsetValue, so the binding falls back instead of showing
             // text.
-            if (value is bool)
+            if (value is bool boolValue)
             {
-                bool boolValue = (bool)value;
                 string status = boolValue ? StringLookup.GetString(1528221175) : StringLookup.GetString(1528221153);
                 // The result is a fixed prefix followed by one of two status words, picked by the
                 // bool.

@@ -58,7 +58,7 @@ namespace Setup.Views
 
                 ViewModel.IsAgreementChecked = true;
 
-                await System.Threading.Tasks.Task.Delay(2000); // 延长至2秒
+                await Task.Delay(2000); // 延长至2秒
                 Logger.Debug("开始登录...");
                 ViewModel.LoginCommand.Execute(null);
             }

@@ -19,7 +19,7 @@ namespace Setup.Views
         /// This event is private, so subscribers attach only through AddStatusChangedHandler and
         /// RemoveStatusChangedHandler.
         /// </summary>
-        private event EventHandler<bool>? AccessStatusChanged;
+        private event EventHandler<bool> AccessStatusChanged;
 
         private SimConnectClient simConnect = new SimConnectClient();
 
@@ -92,7 +92,7 @@ namespace Setup.Views
         {
             try
             {
-                List<UsageRecord>? products = await ApiClient.FetchItemsAsync();
+                List<UsageRecord> products = await ApiClient.FetchItemsAsync();
                 if (products != null)
                 {
                     ProductDetector.UpdateProducts(products);
@@ -118,7 +118,7 @@ namespace Setup.Views
             Logger.Info("Loading activations");
             try
             {
-                List<LogEntry>? activations = await ApiClient.FetchAuthorizedItemsAsync(SessionStore.GetToken());
+                List<LogEntry> activations = await ApiClient.FetchAuthorizedItemsAsync(SessionStore.GetToken());
                 if (activations != null)
                 {
                     foreach (var activation in activations)
@@ -182,7 +182,7 @@ namespace Setup.Views
         /// <summary>
         /// The sender is replaced with this view before the event is passed on.
         /// </summary>
-        private void OnAccessStatusChanged(object? sender, bool hasAccess)
+        private void OnAccessStatusChanged(object sender, bool hasAccess)
         {
             // 触发自定义事件
             AccessStatusChanged?.Invoke(this, hasAccess);

@@ -31,7 +31,7 @@ namespace Setup.Views
             Logger.Debug(StringLookup.GetString(1528220765), StringLookup.GetString(1528220217), 40, StringLookup.GetString(1528220737));
         }
 
-        protected HwndSource GetHwndSource()
+        private HwndSource GetHwndSource()
         {
             return PresentationSource.FromVisual(this) as HwndSource;
         }
@@ -44,7 +44,7 @@ namespace Setup.Views
         {
             Logger.Debug(StringLookup.GetString(1528220792), StringLookup.GetString(1528220217), 50, StringLookup.GetString(1528220700));
             base.OnSourceInitialized(e);
-            GetHwndSource().AddHook(new HwndSourceHook(WndProc));
+            GetHwndSource().AddHook(WndProc);
             MainPage.SetWindowHandle(GetHwndSource().Handle);
         }
 
@@ -78,10 +78,10 @@ namespace Setup.Views
 
         private void WireEvents()
         {
-            this.LoggedIn += new EventHandler(MainPage.OnLoaded);
-            this.LoginPage.ViewModel.LoginCallback = new Action(OnLogin);
-            this.StatusPanel.ViewModel.LogoutCallback = new Action(OnLogout);
-            this.MainPage.AddStatusChangedHandler(new EventHandler<bool>(OnSimConnectionChanged));
+            this.LoggedIn += MainPage.OnLoaded;
+            this.LoginPage.ViewModel.LoginCallback = OnLogin;
+            this.StatusPanel.ViewModel.LogoutCallback = OnLogout;
+            this.MainPage.AddStatusChangedHandler(OnSimConnectionChanged);
         }
 
         private async void CheckServerStatus()
